@@ -1,0 +1,195 @@
+using System;
+using UnityEngine;
+using System.Reflection;
+
+/// <summary>
+/// Scaled-time counterpart of NPPropertyKeyFrame: it eases a float at a dotted member path and
+/// stops while timeScale is zero.
+/// </summary>
+public class PropertyKeyFrame : IAnimateKeyFrame {
+
+    protected int keyframeId;
+
+    protected object source; //source object containing property
+    protected float duration; //duration of animation
+    protected float elapsed; //holds elapsed time
+    protected float valueStart; //beginning value
+    protected float valueEnd; //end value
+    protected float deltaEnd; //change in end and beginning
+
+    protected string property; //name of the property
+    protected MemberInfo[] members;
+    protected object[] values;
+
+    protected EaseFloat easeDelegate; //delegate to function performing easing
+
+    //flags
+    protected PropertyKeyFrameFlags flags;
+
+    /// <summary>
+    /// Constructor
+    /// 
+    /// _src source object
+    /// _prop name of property
+    /// _start beginning value
+    /// _end end value
+    /// _dur duration
+    /// _easeFunc ease function
+    /// </summary>
+    public PropertyKeyFrame (object src, string prop, float start, float end, float dur, PropertyKeyFrameFlags flags, Ease easeFunc)
+        : this(-1, src, prop, start, end, dur, flags, easeFunc) {
+    }
+
+    /// <summary>
+    /// Constructor
+    /// 
+    /// _src source object
+    /// _prop name of property
+    /// _start beginning value
+    /// _end end value
+    /// _dur duration
+    /// _easeFunc ease function
+    /// </summary>
+    public PropertyKeyFrame(int id, object src, string prop, float start, float end, float dur, PropertyKeyFrameFlags flags, Ease easeFunc)
+    {
+        this.values = null;
+
+        this.keyframeId = id;
+        this.source = src;
+        this.duration = dur;
+        this.property = prop;
+        this.valueStart = start;
+        this.valueEnd = end;
+        this.flags = flags;
+        this.easeDelegate = Animate.FloatDelegates[(int)easeFunc];
+
+        // Without RescanOnStart the path is resolved now against the source at construction.
+        if (!RescanOnStart) {
+            RescanProps ();
+        }
+    }
+
+    public bool RescanOnStart {
+        get {
+            return (flags & PropertyKeyFrameFlags.RescanOnStart) == PropertyKeyFrameFlags.RescanOnStart;
+        }
+    }
+
+    public bool ValueStartFromProperty {
+        get {
+            return (flags & PropertyKeyFrameFlags.ValueStartFromProperty) == PropertyKeyFrameFlags.ValueStartFromProperty;
+        }
+    }
+
+    /// <summary>
+    /// Seperate the properties using [.] in a chain
+    /// This method finds the Members (Fields or Properties) to modify
+    /// and sets the values to the original values
+    /// </summary>
+    private void RescanProps() {
+        // Split the string
+        string[] props = property.Split ('.');
+        object currentchain = source;
+
+        members = new MemberInfo[props.Length];
+        values = new object[props.Length];
+
+        for (int i = 0; i < props.Length; i++) {
+
+            // Takes the first member with that name; an unknown name throws because the returned
+            // array is empty.
+            members [i] = currentchain.GetType().GetMember (props [i])[0];
+
+            // most often properties are objects, but for when it is a field or
+            // property int/float/primitve... this is set after the loop
+            if (members [i] is FieldInfo) {
+                values [i] = (members [i] as FieldInfo).GetValue (currentchain);
+            } else if (members [i] is PropertyInfo) {
+                values [i] = (members [i] as PropertyInfo).GetValue (currentchain, null);
+            }
+
+            // Set the current chain link
+            currentchain = values [i];
+        }
+    }
+
+    private float GetValue() {
+        object currentchain = source;
+        for (int i = 0; i < members.Length; i++) {
+            if (members [i] is FieldInfo) {
+                values [i] = (members [i] as FieldInfo).GetValue (currentchain);
+            } else if (members [i] is PropertyInfo) {
+                values [i] = (members [i] as PropertyInfo).GetValue (currentchain, null);
+            }
+            currentchain = values [i];
+        }
+
+        // Now make sure to return it as a float
+        return (float)values [members.Length - 1];
+    }
+
+    /// <summary>
+    /// Since these are FieldInfo, PropertyInfo, set the value recursive
+    /// to the source object. 
+    /// </summary>
+    private void SetValue(float val) {
+        // Written back from the leaf up to the source so struct links are stored again as copies.
+        // Example: for "position.x", x is set, then position is reassigned.
+        values [members.Length - 1] = val;
+        for (int i = members.Length - 1; i >= 0; i--) {
+            object obj = i > 0 ? values [i - 1] : source;
+            if (members [i] is FieldInfo) {
+                (members [i] as FieldInfo).SetValue (obj, values [i]);
+            } else if (members [i] is PropertyInfo) {
+                (members [i] as PropertyInfo).SetValue (obj, values [i], null);
+            }
+        }
+    }
+
+    public void Start()
+    {
+        // Reference this only incase there is a chance the source changed after the keyframe was created
+        if(values == null) {
+            RescanProps();
+        }
+
+        elapsed = 0;
+
+        // this is not always safe, so you can optionally set the value to the source.
+        if(ValueStartFromProperty) {
+            valueStart = GetValue ();
+        }
+        deltaEnd = valueEnd - valueStart;
+    }
+
+    public void Stop()
+    {
+    }
+
+
+    public bool Update()
+    {
+        //increment elapsed time
+        elapsed += Time.deltaTime;
+
+        // update
+        GetValue();
+
+        //if duration we are done
+        if (elapsed > duration) {
+            SetValue (valueEnd);
+            return false;
+        } else {
+
+            //otherwise, lets increment by easeFloat
+            float val = easeDelegate (elapsed, valueStart, deltaEnd, duration);
+
+            SetValue (val);
+            return true;
+        }
+    }
+
+    public int GetId() {
+        return keyframeId;
+    }
+}

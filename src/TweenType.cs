@@ -1,0 +1,9 @@
+/// <summary>
+/// Selects which property a tween animates.
+/// </summary>
+public enum TweenType
+{
+    TweenPosition,
+    TweenRotation,
+    TweenAlpha
+}
