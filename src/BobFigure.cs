@@ -67,8 +67,8 @@ public class BobFigure : MonoBehaviour, IFigure
 
     void ConnectEvents()
     {
-        // Only the host subscribes, so peers never react to these note events.
-        if (Saver.Instance.peer != Peer.Host)
+        // Events are hooked only in single-player, so in other modes the figure just idles.
+        if (Saver.Instance.peer != Enums.Peer.None)
             return;
         Note.PerfectZoneReached += NoteCaught;
         ScoreEmitter.BonusScore += ChopinBonusScore;

@@ -81,7 +81,7 @@ public class BonusNote : Note
     private void Catch(InputPhase phase, BroadcastCollider brodcatCollider)
     {
         // Only the touch start counts, so a drag or release cannot catch the note.
-        if (phase != InputPhase.Started)
+        if (phase != InputPhase.InputBegan)
             return;
 
         noteState = NoteState.Catch;

@@ -635,7 +635,7 @@ public class GameGUI : MonoBehaviour, ISaveGameSupport {
         switch (Saver.Instance.peer) {
             case Peer.Client:
                 if (advantagePercent < 0.5f) {
-                    specialEventSeqKeyFrame = new SequenceKeyFrame(0, new[] {
+                    specialEventSeqKeyFrame = new SequenceKeyFrame(0, new IAnimateKeyFrame[] {
                         new SimultaneousKeyFrame(1, new ScaleToLocalX(2, specialsEvents[0], 1f, 0.5f, Ease.EaseOutBounce), new ScaleToLocalY(3, specialsEvents[0], 1f, 0.5f, Ease.EaseOutBounce)),
                         new DelayKeyframe(4, eventDisplayTime[Saver.Instance.difficulty]),
                         new InvokeDelagate(5, HideEvent, false) });
@@ -646,7 +646,7 @@ public class GameGUI : MonoBehaviour, ISaveGameSupport {
 
             case Peer.Server:
                 if (advantagePercent > 0.5f) {
-                    specialEventSeqKeyFrame = new SequenceKeyFrame(0, new[] {
+                    specialEventSeqKeyFrame = new SequenceKeyFrame(0, new IAnimateKeyFrame[] {
                         new SimultaneousKeyFrame(1, new ScaleToLocalX(2, specialsEvents[0], 1f, 0.5f, Ease.EaseOutBounce), new ScaleToLocalY(3, specialsEvents[0], 1f, 0.5f, Ease.EaseOutBounce)),
                         new DelayKeyframe(4, eventDisplayTime[Saver.Instance.difficulty]),
                         new InvokeDelagate(5, HideEvent, false) });
@@ -712,7 +712,7 @@ public class GameGUI : MonoBehaviour, ISaveGameSupport {
         for (int i = 0; i < starCountToSave; i++) {
             winPopupStars[i].renderer.enabled = true;
         }
-        winLosePopupSeqKeyFrame = new SequenceKeyFrame(0, new[] {
+        winLosePopupSeqKeyFrame = new SequenceKeyFrame(0, new IAnimateKeyFrame[] {
                 new DelayKeyframe(1, 3f),
                 new SimultaneousKeyFrame(2, new NPScaleToLocalX(3, winPopup, 0.8f, 0.5f, Ease.EaseOutBounce), new NPScaleToLocalY(4, winPopup, 0.8f, 0.5f, Ease.EaseOutBounce))
             });
@@ -1040,7 +1040,7 @@ public class GameGUI : MonoBehaviour, ISaveGameSupport {
                     // In campaign mode the saved progress moves to the level two scenes ahead.
                     Saver.Instance.SaveGameLevel = Saver.Instance.stageToLevelNumberDict[Application.loadedLevel + 2];
                 }
-                nextButtonKeyFrame = new SequenceKeyFrame(0, new[] {
+                nextButtonKeyFrame = new SequenceKeyFrame(0, new IAnimateKeyFrame[] {
                     new FadeInKeyFrame(1, fadePlaneMaterial, 1f, 1f),
                     new DelayKeyframe(2, 0.5f),
                     new MovieKeyFrame(3, Application.loadedLevelName + "Outro"),
@@ -1049,7 +1049,7 @@ public class GameGUI : MonoBehaviour, ISaveGameSupport {
                 });
             } else {
                 Saver.Instance.sceneToLoad = 1; //main menu
-                nextButtonKeyFrame = new SequenceKeyFrame(0, new[] {
+                nextButtonKeyFrame = new SequenceKeyFrame(0, new IAnimateKeyFrame[] {
                     new FadeInKeyFrame(1, fadePlaneMaterial, 1f, 1f),
                     new DelayKeyframe(2, 0.5f),
                     new MovieKeyFrame(3, Application.loadedLevelName + "Outro"),
@@ -1151,7 +1151,7 @@ public class GameGUI : MonoBehaviour, ISaveGameSupport {
         gameState = GameState.End;
         if (advantagePercent >= 0.5f) {
             fadePlaneObject.SetActive(true);
-            winKeyFrame = new SequenceKeyFrame(0, new[] {
+            winKeyFrame = new SequenceKeyFrame(0, new IAnimateKeyFrame[] {
                 new FadeInKeyFrame(1, fadePlaneMaterial, 1f, 1f),
                 new DelayKeyframe(2, 0.5f),
                 new MovieKeyFrame(3, Application.loadedLevelName + "Finisher"),
@@ -1242,13 +1242,13 @@ public class GameGUI : MonoBehaviour, ISaveGameSupport {
         }
         // The icon pop-ins run only after the popup has scaled in, inside the same sequence.
         if (keyframes.Count > 0) {
-            winLosePopupSeqKeyFrame = new SequenceKeyFrame(0, new[] {
+            winLosePopupSeqKeyFrame = new SequenceKeyFrame(0, new IAnimateKeyFrame[] {
                 new DelayKeyframe(1, 3f),
                 new SimultaneousKeyFrame(2, new NPScaleToLocalX(3, winPopup, 0.8f, 0.5f, Ease.EaseOutBounce), new NPScaleToLocalY(4, winPopup, 0.8f, 0.5f, Ease.EaseOutBounce)),
                 new SequenceKeyFrame(3, keyframes.ToArray())
             });
         } else {
-            winLosePopupSeqKeyFrame = new SequenceKeyFrame(0, new[] {
+            winLosePopupSeqKeyFrame = new SequenceKeyFrame(0, new IAnimateKeyFrame[] {
                 new DelayKeyframe(1, 3f),
                 new SimultaneousKeyFrame(2, new NPScaleToLocalX(3, winPopup, 0.8f, 0.5f, Ease.EaseOutBounce), new NPScaleToLocalY(4, winPopup, 0.8f, 0.5f, Ease.EaseOutBounce)),
             });
@@ -1266,7 +1266,7 @@ public class GameGUI : MonoBehaviour, ISaveGameSupport {
         for (int i = 0; i < starCountToSave; i++) {
             losePopupStars[i].renderer.enabled = true;
         }
-        winLosePopupSeqKeyFrame = new SequenceKeyFrame(0, new[] {
+        winLosePopupSeqKeyFrame = new SequenceKeyFrame(0, new IAnimateKeyFrame[] {
                 new DelayKeyframe(1, 3f),
                 new SimultaneousKeyFrame(2, new NPScaleToLocalX(3, losePopup, 0.8f, 0.5f, Ease.EaseOutBounce), new NPScaleToLocalY(4, losePopup, 0.8f, 0.5f, Ease.EaseOutBounce))
             });
@@ -1281,7 +1281,7 @@ public class GameGUI : MonoBehaviour, ISaveGameSupport {
     /// </summary>
     private void GenerateEventOnePlayer() {
         if (advantagePercent > 0.5f) {
-            specialEventSeqKeyFrame = new SequenceKeyFrame(0, new[] {
+            specialEventSeqKeyFrame = new SequenceKeyFrame(0, new IAnimateKeyFrame[] {
                 new SimultaneousKeyFrame(1, new ScaleToLocalX(2, specialsEvents[0], 1f, 0.5f, Ease.EaseOutBounce), new ScaleToLocalY(3, specialsEvents[0], 1f, 0.5f, Ease.EaseOutBounce)),
                 new DelayKeyframe(4, eventDisplayTime[Saver.Instance.difficulty]),
                 new InvokeDelagate(5, HideEvent, false) });

@@ -616,7 +616,7 @@ public class GameMainMenu : MonoBehaviour
 			return;
 		}
 
-		if (inputPhase == InputPhase.Began)
+		if (inputPhase == InputPhase.InputBegan)
         {
 			for (int i = 0; i < mainButtons.Length; i++)
             {
@@ -823,7 +823,7 @@ public class GameMainMenu : MonoBehaviour
             return;
         }
 
-		if (inputPhase == InputPhase.Began)
+		if (inputPhase == InputPhase.InputBegan)
         {
 			for (int i = 0; i < competitionButtons.Length; i++)
             {
@@ -859,7 +859,7 @@ public class GameMainMenu : MonoBehaviour
 			return;
 		}
 
-		if (inputPhase == InputPhase.Began)
+		if (inputPhase == InputPhase.InputBegan)
         {
 			for (int i = 0; i < adsOptionsButtons.Length; i++)
             {
@@ -918,7 +918,7 @@ public class GameMainMenu : MonoBehaviour
             return;
         }
 		
-		if (inputPhase == InputPhase.Began)
+		if (inputPhase == InputPhase.InputBegan)
         {
 			for (int i = 0; i < InputOptionsButtons.Length; i++)
             {
@@ -1037,7 +1037,7 @@ public class GameMainMenu : MonoBehaviour
 			return;
 		}
 		
-		if (inputPhase == InputPhase.Began)
+		if (inputPhase == InputPhase.InputBegan)
         {
 			for (int i = 0; i < chapterSelectButtons.Length; i++)
             {
@@ -1098,7 +1098,7 @@ public class GameMainMenu : MonoBehaviour
 			return;
 		}
 		
-		if (inputPhase == InputPhase.Began)
+		if (inputPhase == InputPhase.InputBegan)
         {
 			for (int i = 0; i < chapterButtons.Length; i++)
             {
@@ -1272,7 +1272,7 @@ public class GameMainMenu : MonoBehaviour
             return;
         }
 		
-		if (inputPhase == InputPhase.Began)
+		if (inputPhase == InputPhase.InputBegan)
         {
 			for (int i = 0; i < chapterDifficultyPopupButtons.Length; i++)
             {
@@ -1373,7 +1373,7 @@ public class GameMainMenu : MonoBehaviour
             return;
         }
 
-		if (inputPhase == InputPhase.Began)
+		if (inputPhase == InputPhase.InputBegan)
         {
 			for (Int32 i = 0; i < creditsButtons.Length; i++)
             {
@@ -1444,7 +1444,7 @@ public class GameMainMenu : MonoBehaviour
             return;
         }
 
-		if (inputPhase == InputPhase.Began)
+		if (inputPhase == InputPhase.InputBegan)
         {
 			for (int i = 0; i < helpButtons.Length; i++)
             {
@@ -1506,7 +1506,7 @@ public class GameMainMenu : MonoBehaviour
             return;
         }
 
-        if (inputPhase == InputPhase.Began)
+        if (inputPhase == InputPhase.InputBegan)
         {
             for (Int32 i = 0; i < singleHelp0Buttons.Length; i++)
             {
@@ -1549,7 +1549,7 @@ public class GameMainMenu : MonoBehaviour
             return;
         }
 
-        if (inputPhase == InputPhase.Began)
+        if (inputPhase == InputPhase.InputBegan)
         {
             for (Int32 i = 0; i < singleHelp0PopupButtons.Length; i++)
             {
@@ -1684,7 +1684,7 @@ public class GameMainMenu : MonoBehaviour
 			return;
 		}
 
-		if (inputPhase == InputPhase.Began)
+		if (inputPhase == InputPhase.InputBegan)
         {
 			for (int i = 0; i < playButtons.Length; i++)
             {
@@ -1857,7 +1857,7 @@ public class GameMainMenu : MonoBehaviour
 			return;
 		}
 		
-		if (inputPhase == InputPhase.Began)
+		if (inputPhase == InputPhase.InputBegan)
         {
 			for (Int32 i = 0; i < arenaButtons.Length; i++)
             {
@@ -1961,7 +1961,7 @@ public class GameMainMenu : MonoBehaviour
             return;
         }
 
-		if (inputPhase == InputPhase.Began)
+		if (inputPhase == InputPhase.InputBegan)
         {
 			for (int i = 0; i < arenaPadlockPopupButtons.Length; i++)
             {
@@ -1993,13 +1993,15 @@ public class GameMainMenu : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Only disconnects and hides the unlock popup; nothing here connects its buttons or shows it.
+	/// Shows the unlock popup and connects its buttons once, even when it is shown again after a
+	/// transaction closed it; HideArenaUnlockPopup undoes both.
 	/// </summary>
 	private void DisplayArenaUnlockPopup()
     {
 		DisconnectAreanUnlockPopupButtons();
+		ConnectArenaUnlockPopupButtons();
 		
-		arenaUnlockPopup.SetActive(false);
+		arenaUnlockPopup.SetActive(true);
 	}
 	
 	private void HideArenaUnlockPopup()
@@ -2031,7 +2033,7 @@ public class GameMainMenu : MonoBehaviour
             return;
         }
 
-		if (inputPhase == InputPhase.Began)
+		if (inputPhase == InputPhase.InputBegan)
         {
 			for (int i = 0; i < arenaUnlockPopupButtons.Length; i++)
             {
@@ -2140,7 +2142,7 @@ public class GameMainMenu : MonoBehaviour
             return;
         }
 		
-		if (inputPhase == InputPhase.Began)
+		if (inputPhase == InputPhase.InputBegan)
         {
 			for (int i = 0; i < arenaDifficultyPopupButtons.Length; i++)
             {
@@ -2209,7 +2211,7 @@ public class GameMainMenu : MonoBehaviour
             return;
         }
 		
-		if (inputPhase == InputPhase.Began)
+		if (inputPhase == InputPhase.InputBegan)
         {
 			for (Int32 i = 0; i < newGameDifficultyButtons.Length; ++i)
             {
@@ -2305,7 +2307,7 @@ public class GameMainMenu : MonoBehaviour
             return;
         }
 
-        if (inputPhase == InputPhase.Began)
+        if (inputPhase == InputPhase.InputBegan)
         {
             for (int i = 0; i < movieSelectButtons.Length; i++)
             {
@@ -2388,7 +2390,7 @@ public class GameMainMenu : MonoBehaviour
             return;
         }
 
-        if (inputPhase == InputPhase.Began)
+        if (inputPhase == InputPhase.InputBegan)
         {
             for (Int32 i = 0; i < movieSelection.Length; i++)
             {
@@ -2589,7 +2591,7 @@ public class GameMainMenu : MonoBehaviour
             return;
         }
 
-        if (inputPhase == InputPhase.Began)
+        if (inputPhase == InputPhase.InputBegan)
         {
             for (Int32 i = 0; i < btwifiTwoPlayersButtons.Length; i++)
             {
@@ -2655,7 +2657,7 @@ public class GameMainMenu : MonoBehaviour
             return;
         }
 
-        if (inputPhase == InputPhase.Began)
+        if (inputPhase == InputPhase.InputBegan)
         {
             for (Int32 i = 0; i < btwifiServerButtons.Length; i++)
             {
@@ -2829,7 +2831,7 @@ public class GameMainMenu : MonoBehaviour
             return;
         }
 
-        if (inputPhase == InputPhase.Began)
+        if (inputPhase == InputPhase.InputBegan)
         {
             for (Int32 i = 0; i < btwifiClientButtons.Length; i++)
             {
@@ -2875,7 +2877,7 @@ public class GameMainMenu : MonoBehaviour
             return;
         }
 
-        if (inputPhase == InputPhase.Began)
+        if (inputPhase == InputPhase.InputBegan)
         {
             for (Int32 i = 0; i < availableServerButtons.Length; i++)
             {
@@ -3076,7 +3078,7 @@ public class GameMainMenu : MonoBehaviour
             return;
         }
 
-        if (inputPhase == InputPhase.Began)
+        if (inputPhase == InputPhase.InputBegan)
         {
             for (Int32 i = 0; i < btwifiChapterSelectButtons.Length; i++)
             {
@@ -3127,7 +3129,7 @@ public class GameMainMenu : MonoBehaviour
             return;
         }
 
-        if (inputPhase == InputPhase.Began)
+        if (inputPhase == InputPhase.InputBegan)
         {
             for (Int32 i = 0; i < btwifichapterButtons.Length; i++)
             {
@@ -3272,7 +3274,7 @@ public class GameMainMenu : MonoBehaviour
             return;
         }
 
-        if (inputPhase == InputPhase.Began)
+        if (inputPhase == InputPhase.InputBegan)
         {
             for (Int32 i = 0; i < btwifiChapterDifficultyPopupButtons.Length; i++)
             {

@@ -64,7 +64,7 @@ public class JarryFigure : MonoBehaviour, IFigure {
 
 	private void ConnectEvents(){
 		// Events are hooked only in single-player, so in other modes the figure just idles.
-		if (Saver.Instance.peer != Peer.Single)
+		if (Saver.Instance.peer != Enums.Peer.None)
 			return;
 
 		Note.PerfectZoneReached += NoteCaught;

@@ -66,7 +66,7 @@ public class MariacziFigure : MonoBehaviour, IFigure {
 	private void ConnectEvents()
 	{
 		// Events are hooked only in single-player.
-		if (Saver.Instance.peer != Peer.Single)
+		if (Saver.Instance.peer != Enums.Peer.None)
 			return;
 
 		Note.ExcellentZoneReached += NoteCaught;

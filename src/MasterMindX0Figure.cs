@@ -67,7 +67,7 @@ public class MasterMindX0Figure : MonoBehaviour, IFigure
 	private void ConnectEvents()
 	{
 		// Events are hooked only in single-player.
-		if (Saver.Instance.peer != Peer.Single)
+		if (Saver.Instance.peer != Enums.Peer.None)
 			return;
 
 		Note.PerfectZoneReached += NoteCaught;

@@ -61,10 +61,10 @@ public class MasterMindX1Figure : MonoBehaviour, IFigure {
 	}
 	
     private void ConnectEvents() {
-        // Handlers are attached only when peer is Single, so the figure never reacts otherwise.
+        // Handlers are attached only in single-player, so the figure never reacts otherwise.
         // Note.Awake clears PerfectZoneReached, so any Note that wakes after this runs drops the
         // NoteCaught handler.
-        if (Saver.Instance.peer == Peer.Single) {
+        if (Saver.Instance.peer == Enums.Peer.None) {
             Note.PerfectZoneReached += new Note.PerfectZoneReachedEventHandler(NoteCaught);
             ScoreEmitter.BonusScore += new ScoreEmitter.BonusScoreEventHandler(ChopinBonusScore);
         }

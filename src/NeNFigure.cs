@@ -57,7 +57,7 @@ public class NeNFigure : MonoBehaviour, IFigure {
     private void ConnectEvents() {
         // Attached only in single-player. Note.Awake clears PerfectZoneReached, so a Note waking
         // after this drops NoteCaught.
-        if (Saver.Instance.peer == Peer.Single) {
+        if (Saver.Instance.peer == Enums.Peer.None) {
             Note.PerfectZoneReached += new Note.PerfectZoneReachedEventHandler(NoteCaught);
             ScoreEmitter.BonusScore += new ScoreEmitter.BonusScoreEventHandler(ChopinBonusScore);
         }

@@ -181,8 +181,34 @@ public class NoteEmitter : MonoBehaviour, ISaveGameSupport
 
     #region SAVE GAME
 
-	public bool CanWrite() { return false; }
+	/// <summary>
+	/// A level is saved only until its music has ended.
+	/// </summary>
+	public bool CanWrite() { return !endOfMusicSent; }
+	/// <summary>
+	/// Layout: chart position, music position, scene animation time, queued paths, checkpoint,
+	/// note pools, checkpoint, note paths. Read mirrors it.
+	/// </summary>
 	public void Write(GameBinaryWriter writer) { 
+		// A pause with a signal has stopped the music and kept its position in GameGUI.
+		_saveTimeSamples = gameUIInstance.timeSamples >= 0 ? gameUIInstance.timeSamples : musicAudioSource.timeSamples;
+		_saveAnimationTime = sceneAnimation != null && sceneAnimation.clip != null ? sceneAnimation[sceneAnimation.clip.name].time : 0;
+		writer.Write(currentItem);
+		writer.Write(_saveTimeSamples);
+		writer.Write(_saveAnimationTime);
+		writer.Write(releaseNotePathList.Count);
+		foreach (int path in releaseNotePathList)
+			writer.Write(path);
+		writer.Write(writer.BaseStream.Position);
+		foreach (System.Array pool in NotePools())
+			WriteNotes(writer, pool);
+		writer.Write(writer.BaseStream.Position);
+		foreach (NotePath notePath in notePaths)
+			notePath.Write(writer);
+	}
+
+	private System.Array[] NotePools() {
+		return new System.Array[] { normalWhiteNotes, normalBlackNotes, longWhiteNotes, longBlackNotes, slideWhiteNote, slideBlackNote, bonusNotes };
 	}
 
 	/// <summary>
@@ -206,6 +232,18 @@ public class NoteEmitter : MonoBehaviour, ISaveGameSupport
 	}
 
 	public void Read(GameBinaryReader reader) {
+		currentItem = reader.ReadInt32();
+		_saveTimeSamples = reader.ReadInt32();
+		_saveAnimationTime = reader.ReadSingle();
+		releaseNotePathList.Clear();
+		for (int count = reader.ReadInt32(); count > 0; count--)
+			releaseNotePathList.Add(reader.ReadInt32());
+		CheckPosition(reader, "notes");
+		foreach (System.Array pool in NotePools())
+			ReadNotes(reader, pool);
+		CheckPosition(reader, "paths");
+		foreach (NotePath notePath in notePaths)
+			notePath.Read(reader);
 	}
 
 	/// <summary>
@@ -219,7 +257,25 @@ public class NoteEmitter : MonoBehaviour, ISaveGameSupport
 			Debug.LogWarning(string.Format("Checkpoint \"{0}\" failed, saved {1}, current {2}", checkPointName, position, value));
 	}
 
+	/// <summary>
+	/// The music resumes from the saved position when the pause ends; the scene animation stands
+	/// at its saved time.
+	/// </summary>
 	public void InitializeAfterLoad() {
+		gameUIInstance.timeSamples = _saveTimeSamples;
+		if (sceneAnimation != null && sceneAnimation.clip != null) {
+			sceneAnimation.Play();
+			sceneAnimation[sceneAnimation.clip.name].time = _saveAnimationTime;
+			sceneAnimation.Sample();
+		}
+		foreach (System.Array pool in NotePools()) {
+			foreach (Note note in pool) {
+				if (note.InUse)
+					note.InitializeAfterLoad();
+			}
+		}
+		foreach (NotePath notePath in notePaths)
+			notePath.InitializeAfterLoad();
 	}
 	#endregion
 
@@ -575,6 +631,7 @@ public class NoteEmitter : MonoBehaviour, ISaveGameSupport
 			Debug.Log ("OnApplicationQuit");
 		
 		SessionLost();
+		FredericSaveGame.Instance.WriteSaveGame();
 	}
 
 	void OnApplicationPause(bool pause) {
@@ -600,6 +657,7 @@ public class NoteEmitter : MonoBehaviour, ISaveGameSupport
 			Debug.Log ("Entering pause");
 		if(gameUIInstance != null)
 			gameUIInstance.PauseGame(true);
+		FredericSaveGame.Instance.WriteSaveGame();
 	}
 	
 	void ResumeGame() {
@@ -615,7 +673,7 @@ public class NoteEmitter : MonoBehaviour, ISaveGameSupport
 			// Chart times are compared with the music clock shifted ahead by NoteDelay, so notes
 			// are emitted that much early.
 			UpdateNotes(musicAudioSource.time + NoteDelay);
-		} else if(!inEnded && wasPlaying && gameUIInstance.gameState == GameState.GAME) {
+		} else if(!inEnded && wasPlaying && gameUIInstance.gameState == GameGUI.GameState.Play) {
 			StartCoroutine("CheckEnded");
 		}
 	}

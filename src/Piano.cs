@@ -180,6 +180,17 @@ public class Piano : MonoBehaviour {
 			ConnectChars();
 	}
 
+	void Update() {
+		// A key's bound keyboard key presses and releases it as a touch does; while a slide note
+		// moves, the press slides onto the key.
+		for (int i = 0; i < keys.Length; ++i) {
+			if (Input.GetKeyDown(keys[i].keyCode))
+				keys[i].brodcastCollider.Broadcast(SlideNote.Moving ? InputPhase.InputFocusOn : InputPhase.InputBegan);
+			if (Input.GetKeyUp(keys[i].keyCode))
+				keys[i].brodcastCollider.Broadcast(InputPhase.InputEnded);
+		}
+	}
+
 	private void FillNoteStaticFields() {
 		Note.pianoInstance = instance;
 
@@ -234,9 +245,9 @@ public class Piano : MonoBehaviour {
 		switch(inputPhase) {
 		case InputPhase.InputBegan:
 		case InputPhase.InputFocusOn:
-			// Presses count only in the Normal state. Releases are always handled, so a key cannot
+			// Presses count only in the Play state. Releases are always handled, so a key cannot
 			// stay down.
-			if (NoteEmitter.gameUIInstance.gameState != Enums.State.Normal)
+			if (NoteEmitter.gameUIInstance.gameState != GameGUI.GameState.Play)
 				return;
 			if (!keys[keyNr].Press()) {
 				soundEffectsInstance.PlayFakeSound(keyNr);

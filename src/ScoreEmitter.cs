@@ -20,8 +20,8 @@ public class ScoreEmitter : MonoBehaviour, ISaveGameSupport
     private readonly int                            queueScoreZoneLimit;
     private int                                     queueScoreZoneScore;
     /// <summary>
-    /// Per-hit bonus values; only Excellent and Perfect are listed, and a Good in the streak throws
-    /// KeyNotFoundException when the streak is scored.
+    /// Per-hit bonus values; only Excellent and Perfect are listed, as a Good hit never joins the
+    /// streak.
     /// </summary>
     private readonly Dictionary<Enums.ScoreZone, int> queueScoreZonePointDict;
     public readonly int                             oneTenthSecondValue;
@@ -254,11 +254,11 @@ public class ScoreEmitter : MonoBehaviour, ISaveGameSupport
     }
 
     /// <summary>
-    /// A Normal hit breaks both the streak and the combo.
+    /// A Good hit breaks both the streak and the combo.
     /// </summary>
     private void GatherQueueScoreZone(Note note, Enums.ScoreZone scoreZone)
     {
-        if (scoreZone == Enums.ScoreZone.Normal)
+        if (scoreZone == Enums.ScoreZone.Good)
         {
             ResetQueueScoreZone();
             GameGUI.Instance.resetCombo();

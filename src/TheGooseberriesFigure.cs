@@ -89,8 +89,8 @@ public class TheGooseberriesFigure : MonoBehaviour, IFigure
 	
 	private void ConnectEvents()
 {
-		// Only the host reacts to note and score events.
-		if (Saver.Instance.peer != PeerType.Host)
+		// Only single-player reacts to note and score events.
+		if (Saver.Instance.peer != Enums.Peer.None)
 		    return;
 		
 		Note.PerfectZoneReached += NoteCaught;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using IK2BK.AnimationKit;
 
 /// <summary>
 /// Cutscene step that eases Time.timeScale from its value at Start to a target over a duration in

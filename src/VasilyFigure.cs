@@ -106,7 +106,7 @@ public class VasilyFigure : MonoBehaviour, IFigure
 	
 	private void ConnectEvents()
 {
-		if (Saver.Instance.peer != PeerType.Host)
+		if (Saver.Instance.peer != Enums.Peer.None)
 		    return;
 		
 		Note.PerfectZoneReached += NoteCaught;

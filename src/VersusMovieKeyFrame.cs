@@ -1,5 +1,4 @@
 using UnityEngine;
-using IK2BK.AnimationKit;
 
 /// <summary>
 /// Cutscene step that unlocks a stage's intro movie and optionally plays it, staying active until

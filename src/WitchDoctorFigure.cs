@@ -86,7 +86,7 @@ public class WitchDoctorFigure : MonoBehaviour, IFigure {
 	
 	private void ConnectEvents()
 	{
-		if (Saver.Instance.peer != PeerType.Host)
+		if (Saver.Instance.peer != Enums.Peer.None)
 		{
 			return;
 		}

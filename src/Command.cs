@@ -1,0 +1,10 @@
+/// <summary>
+/// What a note chart entry asks NoteEmitter to do.
+/// </summary>
+public enum Command {
+	NormalNote,
+	LongNote,
+	SlideNote,
+	Special,
+	EndMusic
+}

@@ -1,0 +1,201 @@
+// Part of the stand-in for the Unity engine (Unity 4 API) used to build and run the game's scripts on .NET.
+using System;
+
+namespace UnityEngine {
+	public struct Mathf {
+		public const float PI = (float)Math.PI;
+		public const float Infinity = float.PositiveInfinity;
+		public const float NegativeInfinity = float.NegativeInfinity;
+		public const float Deg2Rad = (float)(Math.PI / 180.0);
+		public const float Rad2Deg = (float)(180.0 / Math.PI);
+		public static readonly float Epsilon = float.Epsilon;
+
+		public static float Sin(float f) { return (float)Math.Sin(f); }
+		public static float Cos(float f) { return (float)Math.Cos(f); }
+		public static float Tan(float f) { return (float)Math.Tan(f); }
+		public static float Asin(float f) { return (float)Math.Asin(f); }
+		public static float Acos(float f) { return (float)Math.Acos(f); }
+		public static float Atan(float f) { return (float)Math.Atan(f); }
+		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
+		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
+		public static float Abs(float f) { return Math.Abs(f); }
+		public static int Abs(int value) { return Math.Abs(value); }
+		public static float Min(float a, float b) { return a < b ? a : b; }
+		public static int Min(int a, int b) { return a < b ? a : b; }
+		public static float Max(float a, float b) { return a > b ? a : b; }
+		public static int Max(int a, int b) { return a > b ? a : b; }
+		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
+		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
+		public static float Floor(float f) { return (float)Math.Floor(f); }
+		public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
+		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
+		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
+		public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
+		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
+
+		public static float Clamp(float value, float min, float max) {
+			if (value < min) {
+				value = min;
+			}
+			else if (value > max) {
+				value = max;
+			}
+			return value;
+		}
+
+		public static int Clamp(int value, int min, int max) {
+			if (value < min) {
+				value = min;
+			}
+			else if (value > max) {
+				value = max;
+			}
+			return value;
+		}
+
+		public static float Clamp01(float value) {
+			return Clamp(value, 0f, 1f);
+		}
+
+		public static float Lerp(float a, float b, float t) {
+			return a + (b - a) * Clamp01(t);
+		}
+
+		public static float Repeat(float t, float length) {
+			return t - (float)Math.Floor(t / length) * length;
+		}
+
+		public static float PingPong(float t, float length) {
+			t = Repeat(t, length * 2f);
+			return length - Math.Abs(t - length);
+		}
+
+		public static bool Approximately(float a, float b) {
+			return Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8f);
+		}
+	}
+
+	public sealed class Random {
+		static System.Random generator = new System.Random();
+		static int currentSeed;
+
+		public static int seed {
+			get { return currentSeed; }
+			set {
+				currentSeed = value;
+				generator = new System.Random(value);
+			}
+		}
+
+		public static float value {
+			get { return (float)generator.NextDouble(); }
+		}
+
+		public static float Range(float min, float max) {
+			return min + (float)generator.NextDouble() * (max - min);
+		}
+
+		public static int Range(int min, int max) {
+			if (max <= min) {
+				return min;
+			}
+			return generator.Next(min, max);
+		}
+	}
+
+	public struct Bounds {
+		Vector3 m_center;
+		Vector3 m_extents;
+
+		public Bounds(Vector3 center, Vector3 size) {
+			m_center = center;
+			m_extents = size * 0.5f;
+		}
+
+		public Vector3 center { get { return m_center; } set { m_center = value; } }
+		public Vector3 size { get { return m_extents * 2f; } set { m_extents = value * 0.5f; } }
+		public Vector3 extents { get { return m_extents; } set { m_extents = value; } }
+		public Vector3 min { get { return m_center - m_extents; } set { SetMinMax(value, max); } }
+		public Vector3 max { get { return m_center + m_extents; } set { SetMinMax(min, value); } }
+
+		public void SetMinMax(Vector3 min, Vector3 max) {
+			m_extents = (max - min) * 0.5f;
+			m_center = min + m_extents;
+		}
+
+		public bool Contains(Vector3 point) {
+			Vector3 lo = min;
+			Vector3 hi = max;
+			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
+		}
+
+		public bool IntersectRay(Ray ray) {
+			float distance;
+			return IntersectRay(ray, out distance);
+		}
+
+		public bool IntersectRay(Ray ray, out float distance) {
+			// Slab test; the distance is where the ray enters the box (0 when it starts inside).
+			Vector3 lo = min;
+			Vector3 hi = max;
+			Vector3 o = ray.origin;
+			Vector3 d = ray.direction;
+			double tmin = double.NegativeInfinity;
+			double tmax = double.PositiveInfinity;
+			for (int i = 0; i < 3; i++) {
+				if (Math.Abs(d[i]) < 1e-12) {
+					if (o[i] < lo[i] || o[i] > hi[i]) {
+						distance = 0;
+						return false;
+					}
+				}
+				else {
+					double t1 = (lo[i] - o[i]) / d[i];
+					double t2 = (hi[i] - o[i]) / d[i];
+					if (t1 > t2) {
+						double tmp = t1;
+						t1 = t2;
+						t2 = tmp;
+					}
+					tmin = Math.Max(tmin, t1);
+					tmax = Math.Min(tmax, t2);
+					if (tmin > tmax) {
+						distance = 0;
+						return false;
+					}
+				}
+			}
+			if (tmax < 0) {
+				distance = 0;
+				return false;
+			}
+			distance = (float)Math.Max(tmin, 0);
+			return true;
+		}
+
+		public override string ToString() {
+			return string.Format("Center: {0}, Extents: {1}", m_center, m_extents);
+		}
+	}
+
+	public struct Ray {
+		Vector3 m_origin;
+		Vector3 m_direction;
+
+		public Ray(Vector3 origin, Vector3 direction) {
+			m_origin = origin;
+			m_direction = direction.normalized;
+		}
+
+		public Vector3 origin { get { return m_origin; } set { m_origin = value; } }
+		public Vector3 direction { get { return m_direction; } set { m_direction = value.normalized; } }
+
+		public Vector3 GetPoint(float distance) {
+			return m_origin + m_direction * distance;
+		}
+
+		public override string ToString() {
+			return string.Format("Origin: {0}, Dir: {1}", m_origin, m_direction);
+		}
+	}
+}
