@@ -33,6 +33,8 @@ namespace Host {
 			EngineHost.DataPath = data;
 			Scenes.Register();
 			EngineHost.LoadScene(scene);
+			// The scene's first frame runs its Starts, as the engine does before anything is shown.
+			EngineHost.Frame();
 			string line;
 			while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
 				Run(line);

@@ -509,6 +509,7 @@ public class GameGUI : MonoBehaviour, ISaveGameSupport {
     /// </summary>
     private void SetTwoPlayersGame() {
         playPauseButton.gameObject.SetActive(false);
+        GKExtension.DataReceived += DataReceived;
         switch (Saver.Instance.difficulty) {
             case Difficulty.Easy:
                 advantageUpPercent = advantagePercent / (Saver.Instance.levelContents[Application.loadedLevelName][Difficulty.Easy].noteAmount) * 2f;
@@ -593,6 +594,9 @@ public class GameGUI : MonoBehaviour, ISaveGameSupport {
         if (Saver.Instance.peer != Peer.Server) {
             return;
         }
+        if (sendData) {
+            SendData(0);
+        }
         // A step that would pass 1 is skipped whole rather than clamped, so the bar can stop a
         // little below the end.
         if (advantagePercent + advantageUpPercent <= 1f) {
@@ -603,6 +607,9 @@ public class GameGUI : MonoBehaviour, ISaveGameSupport {
         if (Saver.Instance.peer != Peer.Server) {
             return;
         }
+        if (sendData) {
+            SendData(1);
+        }
         if (advantagePercent - advantageDownPercent >= 0) {
             advantagePercent = advantagePercent - advantageDownPercent;
         }
@@ -610,6 +617,9 @@ public class GameGUI : MonoBehaviour, ISaveGameSupport {
     private void IncreaseClientAdventage(bool sendData) {
         if (Saver.Instance.peer != Peer.Client) {
             return;
+        }
+        if (sendData) {
+            SendData(0);
         }
         if (advantagePercent - advantageDownPercent >= 0) {
             advantagePercent = advantagePercent - advantageDownPercent;
@@ -619,6 +629,9 @@ public class GameGUI : MonoBehaviour, ISaveGameSupport {
     private void DecreaseClientAdventage(bool sendData) {
         if (Saver.Instance.peer != Peer.Client) {
             return;
+        }
+        if (sendData) {
+            SendData(1);
         }
         if (advantagePercent + advantageUpPercent <= 1f) {
             advantagePercent = advantagePercent + advantageUpPercent;
@@ -720,6 +733,9 @@ public class GameGUI : MonoBehaviour, ISaveGameSupport {
     }
 
     private void NextTwoPlayersButtonAction(bool sendData) {
+        if (sendData) {
+            SendData(4);
+        }
         switch (Saver.Instance.peer) {
             case Peer.Server:
                 if (DebuggerLog.GlobalLog) {
@@ -752,6 +768,9 @@ public class GameGUI : MonoBehaviour, ISaveGameSupport {
     }
 
     private void PlayAgainTwoPlayersButtonAction(bool sendData) {
+        if (sendData) {
+            SendData(5);
+        }
         Saver.Instance.sceneToLoad = Application.loadedLevel;
         TwoPlayersLoadLevel();
     }
@@ -759,6 +778,7 @@ public class GameGUI : MonoBehaviour, ISaveGameSupport {
     private void MainMenuTwoPlayersButtonAction() {
         Saver.Instance.sceneToLoad = 1; //main menu
         Saver.Instance.peer = Peer.None;
+        GKExtension.Disconnect();
         TwoPlayersLoadLevel();
     }
 
@@ -769,7 +789,15 @@ public class GameGUI : MonoBehaviour, ISaveGameSupport {
     private void TwoPlayersLoadLevel() {
         FredericSaveGame.DeleteSaveGame();
         NoteEmitter.Instance.DisconnectGKExtensionEvents();
+        GKExtension.DataReceived -= DataReceived;
         Application.LoadLevel(0);
+    }
+
+    /// <summary>
+    /// An opcode for the other peer's DataReceived, in the byte order it reads.
+    /// </summary>
+    private void SendData(int opcode) {
+        GKExtension.SendData(BitConverter.GetBytes(opcode));
     }
     #endregion
 
@@ -780,7 +808,16 @@ public class GameGUI : MonoBehaviour, ISaveGameSupport {
     /// </summary>
     public void ShowStatistics() {
         FredericSaveGame.DeleteSaveGame();
-        ShowOnePlayerStatistics();
+        switch (Saver.Instance.peer) {
+            case Peer.None:
+                ShowOnePlayerStatistics();
+                break;
+
+            case Peer.Server:
+            case Peer.Client:
+                ShowTwoPlayersStatistcis();
+                break;
+        }
     }
 
     private void NextButtonAction() {
@@ -941,6 +978,9 @@ public class GameGUI : MonoBehaviour, ISaveGameSupport {
 
     private void PlayPauseButtonAction() {
         PauseGameNow();
+        if (Saver.Instance.peer != Peer.None) {
+            SendData(3);
+        }
     }
 
 
@@ -1145,9 +1185,8 @@ public class GameGUI : MonoBehaviour, ISaveGameSupport {
                 starCountToSave++;
             }
         }
-        // The saved result uses > 0.5 for a win, while the popup below uses >= 0.5, so an exact
-        // 0.5 shows the win screen but is saved as not won.
-        Saver.Instance.SetLevelResults(Saver.Instance.difficulty, Application.loadedLevelName, (advantagePercent > 0.5f), scoreToSave, starCountToSave, true);
+        // The saved result and the popup below both count 0.5 or more as a win.
+        Saver.Instance.SetLevelResults(Saver.Instance.difficulty, Application.loadedLevelName, (advantagePercent >= 0.5f), scoreToSave, starCountToSave, true);
         gameState = GameState.End;
         if (advantagePercent >= 0.5f) {
             fadePlaneObject.SetActive(true);
@@ -1327,10 +1366,12 @@ public class GameGUI : MonoBehaviour, ISaveGameSupport {
 
         switch (Saver.Instance.peer) {
             case Peer.Server:
+                SendData(6);
                 StartCoroutine(FigureSpecialCoroutine(figure1.GetComponent(typeof(IFigure)) as IFigure, figure2.GetComponent(typeof(IFigure)) as IFigure));
                 break;
 
             case Peer.Client:
+                SendData(7);
                 StartCoroutine(FigureSpecialCoroutine(figure2.GetComponent(typeof(IFigure)) as IFigure, figure1.GetComponent(typeof(IFigure)) as IFigure));
                 break;
         }

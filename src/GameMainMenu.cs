@@ -315,6 +315,7 @@ public class GameMainMenu : MonoBehaviour
         ConnectAvailableServerButtons();
         ConnectBTWiFiChapterSelectButtons();
         ConnectBTWiFiChapterButtons();
+        ConnectGKExtensionEvents();
         ConnectArenaChapterSelectButtons();
         ConnectInputOptionsButtons();
         ConnectAdsRemoveButtons();
@@ -2620,6 +2621,7 @@ public class GameMainMenu : MonoBehaviour
             case BTWiFiTwoPlayersBoardButtons.Connect:
                 audioSource.PlayOneShot(inClip);
                 DisplayBTWiFiClientBoard();
+                GKExtension.StartBrowsing();
                 break;
             case BTWiFiTwoPlayersBoardButtons.Back:
                 audioSource.PlayOneShot(outClip);
@@ -2647,6 +2649,7 @@ public class GameMainMenu : MonoBehaviour
         if (startServer)
         {
             btwifiNotification.Text = "WAITING FOR CONNECTION...";
+            GKExtension.StartServer();
         }
     }
 
@@ -2680,9 +2683,11 @@ public class GameMainMenu : MonoBehaviour
         {
             case BTWiFiServerBoardButtons.Accept:
                 audioSource.PlayOneShot(inClip);
+                GKExtension.AcceptConnectionRequest(clientID);
                 break;
             case BTWiFiServerBoardButtons.Reject:
                 audioSource.PlayOneShot(inClip);
+                GKExtension.DenyConnectionRequest(clientID);
                 HideServerBoardContent();
                 btwifiNotification.Text = "WAITING FOR CONNECTION...";
                 break;
@@ -2775,6 +2780,7 @@ public class GameMainMenu : MonoBehaviour
 
     private void DisconnectBTWiFiServer()
     {  
+        GKExtension.Disconnect();
         Saver.Instance.peer = Enums.Peer.None;
         DisplayBTWiFiTwoPlayersBoard();
     }
@@ -2801,6 +2807,7 @@ public class GameMainMenu : MonoBehaviour
                     writer.Write(Saver.Instance.GetFinishedLevel() - 1);
                 }
             }
+            GKExtension.SendData(mem.ToArray());
         }
 
         FredericSaveGame.DeleteSaveGame();
@@ -2855,6 +2862,7 @@ public class GameMainMenu : MonoBehaviour
         {
             case BTWiFiClientBoardButtons.Back:
                 audioSource.PlayOneShot(outClip);
+                GKExtension.Disconnect();
                 peerIDList.Clear();
                 Saver.Instance.peer = Enums.Peer.None;
                 DisplayBTWiFiTwoPlayersBoard();
@@ -2923,6 +2931,7 @@ public class GameMainMenu : MonoBehaviour
 
         HideAvailableServerButtons();
         btwifiNotification.Text = "WAITING FOR SERVER...";
+        GKExtension.ConnectToServer(serverID);
     }
 
     /// <summary>
@@ -3047,6 +3056,41 @@ public class GameMainMenu : MonoBehaviour
 
         FredericSaveGame.DeleteSaveGame();
         Application.LoadLevel(0);
+    }
+
+    private void ConnectGKExtensionEvents()
+    {
+        GKExtension.ConnectionRequested += ConnectionRequested;
+        GKExtension.ClientConnected += ClientConnected;
+        GKExtension.ClientDisconnected += ClientDisconected;
+        GKExtension.ClientConnectionFailed += ClientConnectionFailed;
+        GKExtension.ServerSessionLost += ServerSessionLost;
+        GKExtension.PeerAvailable += PeerAvailable;
+        GKExtension.PeerUnavailable += PeerUnavailable;
+        GKExtension.ServerConnected += ServerConnected;
+        GKExtension.ServerDisconnected += ServerDisconected;
+        GKExtension.ServerConnectionFailed += ServerConnectionFailed;
+        GKExtension.ClientSessionLost += ClientSessionLost;
+        GKExtension.DataReceived += ClientDataReceived;
+    }
+
+    /// <summary>
+    /// The handlers go with the menu: a session that goes on into a level is heard by the level.
+    /// </summary>
+    private void OnDestroy()
+    {
+        GKExtension.ConnectionRequested -= ConnectionRequested;
+        GKExtension.ClientConnected -= ClientConnected;
+        GKExtension.ClientDisconnected -= ClientDisconected;
+        GKExtension.ClientConnectionFailed -= ClientConnectionFailed;
+        GKExtension.ServerSessionLost -= ServerSessionLost;
+        GKExtension.PeerAvailable -= PeerAvailable;
+        GKExtension.PeerUnavailable -= PeerUnavailable;
+        GKExtension.ServerConnected -= ServerConnected;
+        GKExtension.ServerDisconnected -= ServerDisconected;
+        GKExtension.ServerConnectionFailed -= ServerConnectionFailed;
+        GKExtension.ClientSessionLost -= ClientSessionLost;
+        GKExtension.DataReceived -= ClientDataReceived;
     }
 
     private void ConnectBTWiFiChapterSelectButtons()

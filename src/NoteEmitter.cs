@@ -358,9 +358,9 @@ public class NoteEmitter : MonoBehaviour, ISaveGameSupport
 			} else {
 				if(DebuggerLog.GlobalLog)
 					Debug.LogWarning (string.Format("Incorrect application level, expected {0}, current {1}", saveSceneLevel, Application.loadedLevel));
-				// A save from another level is discarded, yet the game is not started in this
-				// path.
+				// A save from another level is discarded, and the game starts as without one.
 				FredericSaveGame.DeleteSaveGame();
+				Invoke("StartGame",1);
 			}
 		}
 		else{
@@ -582,14 +582,22 @@ public class NoteEmitter : MonoBehaviour, ISaveGameSupport
 		}
 
 		ConnectGKExtensionEvents();
+		// Tells the other level this one is ready (DataReceived reads the first byte).
+		GKExtension.SendData(System.BitConverter.GetBytes(true));
 		StartCoroutine("BroadcastDataCoroutine");
 	}
 	
 	/* connect GKExtension events */
 	private void ConnectGKExtensionEvents() {
+		GKExtension.DataReceived += DataReceived;
+		GKExtension.ServerSessionLost += SessionLost;
+		GKExtension.ClientSessionLost += SessionLost;
 	}
 	
 	public void DisconnectGKExtensionEvents() {
+		GKExtension.DataReceived -= DataReceived;
+		GKExtension.ServerSessionLost -= SessionLost;
+		GKExtension.ClientSessionLost -= SessionLost;
 	}
 
 	/* wait for the other peer, then start broadcasting data and the game */
@@ -607,9 +615,15 @@ public class NoteEmitter : MonoBehaviour, ISaveGameSupport
 	private void DataReceived(byte[] data) {
 		if (data == null || data.Length == 0)
 			return;
+		// Once ready, what follows is GameGUI's opcodes, not ready flags.
+		if (peerReady)
+			return;
 		
 		// Only the first byte is read; any non-zero value marks the peer ready.
 		peerReady = System.BitConverter.ToBoolean(data, 0);
+		// Answered, because the other level may have sent its own before this one was listening.
+		if (peerReady)
+			GKExtension.SendData(System.BitConverter.GetBytes(true));
 	}
 	
 	/* message sent when session has communication problems */

@@ -60,7 +60,11 @@ namespace UnityEngine {
 		}
 
 		public static Object[] FindObjectsOfType(Type type) {
-			List<Object> found = Engine.FindObjects(type, false);
+			return TypedArray(type, Engine.FindObjects(type, false));
+		}
+
+		/// The objects in an array of the asked type, so that `as T[]` casts work as in Unity.
+		internal static Object[] TypedArray(Type type, List<Object> found) {
 			Array array = Array.CreateInstance(type, found.Count);
 			for (int i = 0; i < found.Count; i++) {
 				array.SetValue(found[i], i);

@@ -97,15 +97,7 @@ namespace UnityEngine {
 		}
 
 		public static Object[] FindObjectsOfTypeAll(Type type) {
-			List<Object> found = Engine.FindObjects(type, true);
-			Array array = Array.CreateInstance(type, found.Count);
-			for (int i = 0; i < found.Count; i++) {
-				array.SetValue(found[i], i);
-			}
-			if (array is Object[]) {
-				return (Object[])array;
-			}
-			return found.ToArray();
+			return Object.TypedArray(type, Engine.FindObjects(type, true));
 		}
 
 		internal static void ClearCache() {

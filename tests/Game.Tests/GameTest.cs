@@ -34,8 +34,12 @@ namespace Game.Tests {
 				Program.Run(command);
 		}
 
+		/// <summary>
+		/// Loads a scene and runs its first frame, as the start program does.
+		/// </summary>
 		protected static void Load(int scene) {
 			EngineHost.LoadScene(scene);
+			EngineHost.Frame();
 		}
 
 		public virtual void Dispose() {

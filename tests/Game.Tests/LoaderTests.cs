@@ -9,5 +9,15 @@ namespace Game.Tests {
 			Run("wait 4");
 			Assert.Equal(1, Application.loadedLevel);
 		}
+
+		[Fact]
+		public void AnAdRequestIsAnsweredAndTheLoaderGoesOnToTheSceneToLoad() {
+			Saver.advertisementRequest = true;
+			Saver.Instance.sceneToLoad = 27;
+			Load(0);
+			Run("wait 4");
+			Assert.False(Saver.advertisementRequest);
+			Assert.Equal(27, Application.loadedLevel);
+		}
 	}
 }

@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests {
+	public class SaveGameTests : LevelTest {
+		[Fact]
+		public void PausingTheApplicationMidLevelSavesAndTheLevelStartedAgainResumesFromTheSave() {
+			Load(3);
+			for (int note = 0; note < 10; note++)
+				Catch(note, note == 4 ? Good : Perfect);
+			At(11f);
+			float music = Music.time;
+			EngineHost.ApplicationPause(true);
+			string score = Gui.totalScoreSpriteText.Text;
+			int chart = Private<int>(Emitter, "currentItem");
+			Dictionary<string, string> flying = Flying();
+
+			Load(3);
+			Run("wait 0.6");
+			Assert.Equal(score, Gui.totalScoreSpriteText.Text);
+			Assert.Equal(2, Gui.multiplierValue);
+			Assert.Equal(chart, Private<int>(Emitter, "currentItem"));
+			Assert.Equal(flying, Flying());
+			Assert.Equal(0f, Time.timeScale);
+			Assert.Equal(1f, Scale("PausePopup").x);
+
+			Run("tap Resume", "wait 0.6");
+			Assert.True(Music.isPlaying);
+			Assert.InRange(Music.time, music, music + 0.1f);
+		}
+
+		[Fact]
+		public void ASaveOfAnotherLevelIsDroppedWhenALevelStarts() {
+			Load(3);
+			Run("wait 3", "quit");
+			Assert.True(FredericSaveGame.HasSaveGame());
+			Load(5);
+			Run("wait 1.5");
+			Assert.False(FredericSaveGame.HasSaveGame());
+			Assert.True(Music.isPlaying);
+		}
+
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void ADamagedOrForeignSaveIsRejectedAndTheMenuDeletesIt(bool foreign) {
+			Load(3);
+			Run("wait 3");
+			EngineHost.ApplicationPause(true);
+			string path = Platform.Current.GetSaveGameFilePath(0);
+			byte[] data = File.ReadAllBytes(path);
+			data[foreign ? 0 : data.Length / 2] ^= 0x55;
+			if (foreign)
+				SHA256.HashData(data.AsSpan(0, data.Length - 32)).CopyTo(data, data.Length - 32);
+			File.WriteAllBytes(path, data);
+			Assert.False(FredericSaveGame.ValidateSaveGame());
+
+			Load(1);
+			Run("wait 0.1");
+			Assert.False(File.Exists(path));
+		}
+
+		[Fact]
+		public void NoSaveIsWrittenAfterTheLevelHasEnded() {
+			Load(3);
+			Run("wait 28");
+			EngineHost.ApplicationPause(true);
+			Run("quit");
+			Assert.False(FredericSaveGame.HasSaveGame());
+		}
+
+		/// <summary>
+		/// The notes in flight, each with the clip its object plays and the time into it.
+		/// </summary>
+		private static Dictionary<string, string> Flying() {
+			return UnityEngine.Object.FindObjectsOfType(typeof(Note)).Cast<Note>().Where(note => note.InUse).ToDictionary(note => note.name,
+				note => string.Join(" ", note.parentAnimation.Cast<AnimationState>().Where(state => state.enabled).Select(state => state.name + " " + state.time)));
+		}
+	}
+}
