@@ -15,8 +15,12 @@ public class Saver {
 	public const int GAMEMODE_CAMPAIGN = 0;
 	public const int GAMEMODE_CHAPTERSELECT = 1;
 
-	private const int NormalChartMaxScore = 1000;
-	private const int HardChartMaxScore = 2000;
+	/// <summary>
+	/// The raw score of a run that catches every note of the chart at Perfect and answers the
+	/// special (the bot's run), which counts as 100 percent for the stars.
+	/// </summary>
+	private const int NormalChartMaxScore = 5458;
+	private const int HardChartMaxScore = 10140;
 
 	public static bool cheats;
 	/// <summary>
