@@ -9,7 +9,6 @@ namespace UnityEngine {
 	public enum WrapMode {
 		Default = 0,
 		Once = 1,
-		Clamp = 1,
 		Loop = 2,
 		PingPong = 4,
 		ClampForever = 8
@@ -24,18 +23,14 @@ namespace UnityEngine {
 		public float time { get; set; }
 		public string functionName { get; set; }
 		public int intParameter { get; set; }
-		public float floatParameter { get; set; }
+		public float floatParameter { get; }
 		public string stringParameter { get; set; }
-		public Object objectReferenceParameter { get; set; }
 	}
 
 	public sealed class AnimationClip : Object {
 		float m_length;
 		WrapMode m_wrapMode = WrapMode.Default;
 		List<AnimationEvent> m_events = new List<AnimationEvent>();
-
-		public AnimationClip() {
-		}
 
 		/// Stand-in constructor: a clip of the given name and length in seconds.
 		public AnimationClip(string name, float length) {
@@ -48,14 +43,6 @@ namespace UnityEngine {
 		public WrapMode wrapMode {
 			get { return m_wrapMode; }
 			set { m_wrapMode = value; }
-		}
-
-		public AnimationEvent[] events {
-			get { return m_events.ToArray(); }
-			set {
-				m_events = new List<AnimationEvent>(value ?? new AnimationEvent[0]);
-				SortEvents();
-			}
 		}
 
 		public void AddEvent(AnimationEvent evt) {
@@ -89,7 +76,6 @@ namespace UnityEngine {
 		internal float m_time;
 		internal float m_speed = 1f;
 		internal bool m_enabled;
-		internal float m_weight;
 		internal WrapMode m_wrapMode;
 		internal bool pingPongBack;
 		// Changed by every outside change of play state, so an advance stops when an event handler replays or stops the clip.
@@ -109,7 +95,7 @@ namespace UnityEngine {
 		}
 
 		public AnimationClip clip { get { return m_clip; } }
-		public string name { get { return m_name; } set { m_name = value; } }
+		public string name { get { return m_name; } }
 		public float length { get { return m_clip.length; } }
 
 		public float time {
@@ -132,27 +118,12 @@ namespace UnityEngine {
 
 		public bool enabled {
 			get { return m_enabled; }
-			set {
-				m_enabled = value;
-				version++;
-			}
-		}
-
-		public float weight {
-			get { return m_weight; }
-			set { m_weight = value; }
-		}
-
-		public WrapMode wrapMode {
-			get { return m_wrapMode; }
-			set { m_wrapMode = value; }
 		}
 
 		internal void Start() {
 			pingPongBack = false;
 			m_time = m_speed < 0 ? length : 0f;
 			m_enabled = true;
-			m_weight = 1f;
 			version++;
 		}
 
@@ -167,9 +138,6 @@ namespace UnityEngine {
 			get {
 				if (m_wrapMode != WrapMode.Default) {
 					return m_wrapMode;
-				}
-				if (owner.wrapMode != WrapMode.Default) {
-					return owner.wrapMode;
 				}
 				return WrapMode.Once;
 			}
@@ -267,7 +235,6 @@ namespace UnityEngine {
 		List<AnimationState> states = new List<AnimationState>();
 		AnimationClip m_clip;
 		bool m_playAutomatically = true;
-		WrapMode m_wrapMode = WrapMode.Default;
 
 		public AnimationClip clip {
 			get { return m_clip; }
@@ -277,11 +244,6 @@ namespace UnityEngine {
 		public bool playAutomatically {
 			get { return m_playAutomatically; }
 			set { m_playAutomatically = value; }
-		}
-
-		public WrapMode wrapMode {
-			get { return m_wrapMode; }
-			set { m_wrapMode = value; }
 		}
 
 		public AnimationState this[string name] {
@@ -306,17 +268,6 @@ namespace UnityEngine {
 				states.Remove(existing);
 			}
 			states.Add(new AnimationState(this, clip, newName));
-		}
-
-		public void RemoveClip(string clipName) {
-			AnimationState s = Find(clipName);
-			if (s != null) {
-				states.Remove(s);
-			}
-		}
-
-		public void RemoveClip(AnimationClip clip) {
-			states.RemoveAll(s => (object)s.m_clip == clip);
 		}
 
 		public AnimationClip GetClip(string name) {
@@ -384,14 +335,6 @@ namespace UnityEngine {
 		}
 
 		public void Blend(string animation) {
-			Blend(animation, 1f, 0.3f);
-		}
-
-		public void Blend(string animation, float targetWeight) {
-			Blend(animation, targetWeight, 0.3f);
-		}
-
-		public void Blend(string animation, float targetWeight, float fadeLength) {
 			AnimationState state = Find(animation);
 			if (state == null) {
 				Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!");
@@ -400,25 +343,11 @@ namespace UnityEngine {
 			if (!state.m_enabled) {
 				state.Start();
 			}
-			state.m_weight = targetWeight;
 		}
 
 		public void Stop() {
 			foreach (AnimationState s in states) {
 				s.StopAndRewind();
-			}
-		}
-
-		public void Stop(string name) {
-			AnimationState s = Find(name);
-			if (s != null) {
-				s.StopAndRewind();
-			}
-		}
-
-		public void Rewind() {
-			foreach (AnimationState s in states) {
-				s.time = 0f;
 			}
 		}
 
@@ -497,7 +426,7 @@ namespace UnityEngine {
 						arg = e.stringParameter;
 					}
 					else if (typeof(Object).IsAssignableFrom(p)) {
-						arg = p.IsInstanceOfType(e.objectReferenceParameter) ? e.objectReferenceParameter : null;
+						arg = null;
 					}
 					else {
 						m = null;

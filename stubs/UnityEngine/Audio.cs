@@ -5,22 +5,18 @@ using System;
 namespace UnityEngine {
 	public sealed class AudioClip : Object {
 		int m_samples;
-		int m_channels = 1;
 		int m_frequency = 44100;
 
 		internal AudioClip() {
 		}
 
 		public float length { get { return m_frequency > 0 ? (float)m_samples / m_frequency : 0f; } }
-		public int samples { get { return m_samples; } }
-		public int channels { get { return m_channels; } }
 		public int frequency { get { return m_frequency; } }
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) {
 			AudioClip clip = new AudioClip();
 			clip.name = name;
 			clip.m_samples = Math.Max(0, lengthSamples);
-			clip.m_channels = Math.Max(1, channels);
 			clip.m_frequency = Math.Max(1, frequency);
 			return clip;
 		}
@@ -31,9 +27,7 @@ namespace UnityEngine {
 		double m_position;
 		bool m_playing;
 		float m_pitch = 1f;
-		float m_volume = 1f;
 		bool m_loop;
-		bool m_mute;
 		bool m_playOnAwake = true;
 
 		public AudioClip clip {
@@ -51,7 +45,6 @@ namespace UnityEngine {
 
 		public float time {
 			get { return (float)m_position; }
-			set { m_position = ClampPosition(value); }
 		}
 
 		public int timeSamples {
@@ -68,19 +61,9 @@ namespace UnityEngine {
 			set { m_pitch = value; }
 		}
 
-		public float volume {
-			get { return m_volume; }
-			set { m_volume = Mathf.Clamp01(value); }
-		}
-
 		public bool loop {
 			get { return m_loop; }
 			set { m_loop = value; }
-		}
-
-		public bool mute {
-			get { return m_mute; }
-			set { m_mute = value; }
 		}
 
 		public bool playOnAwake {
@@ -117,9 +100,6 @@ namespace UnityEngine {
 
 		/// Plays a clip over the source without touching its clip or position (nothing to hear here).
 		public void PlayOneShot(AudioClip clip) {
-		}
-
-		public void PlayOneShot(AudioClip clip, float volumeScale) {
 		}
 
 		internal void Advance(float deltaTime) {

@@ -7,7 +7,6 @@ namespace UnityEngine {
 	public sealed class Camera : Behaviour {
 		bool m_orthographic = true;
 		float m_orthographicSize = 5f;
-		float m_depth;
 		Color m_backgroundColor = new Color(0.192f, 0.302f, 0.475f, 0f);
 		int m_cullingMask = -1;
 
@@ -23,11 +22,6 @@ namespace UnityEngine {
 
 		public float aspect {
 			get { return (float)Screen.width / (float)Screen.height; }
-		}
-
-		public float depth {
-			get { return m_depth; }
-			set { m_depth = value; }
 		}
 
 		public Color backgroundColor {
@@ -88,24 +82,15 @@ namespace UnityEngine {
 	}
 
 	public struct RaycastHit {
-		internal Vector3 m_Point;
-		internal float m_Distance;
 		internal Collider m_Collider;
 
-		public Vector3 point { get { return m_Point; } set { m_Point = value; } }
-		public float distance { get { return m_Distance; } set { m_Distance = value; } }
 		public Collider collider { get { return m_Collider; } }
-		public Transform transform { get { return (object)m_Collider == null ? null : m_Collider.transform; } }
 	}
 
 	public sealed class Physics {
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) {
-			return Raycast(ray, out hitInfo, float.PositiveInfinity);
-		}
-
 		/// The nearest enabled collider of an active object whose world bounds the ray crosses; a
 		/// collider scaled to nothing is not hit.
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) {
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo) {
 			hitInfo = new RaycastHit();
 			bool hit = false;
 			float best = float.PositiveInfinity;
@@ -115,12 +100,10 @@ namespace UnityEngine {
 					continue;
 				}
 				float d;
-				if (c.bounds.IntersectRay(ray, out d) && d <= distance && d < best) {
+				if (c.bounds.IntersectRay(ray, out d) && d < best) {
 					best = d;
 					hit = true;
 					hitInfo.m_Collider = c;
-					hitInfo.m_Distance = d;
-					hitInfo.m_Point = ray.GetPoint(d);
 				}
 			}
 			return hit;
@@ -148,11 +131,6 @@ namespace UnityEngine {
 	public class BoxCollider : Collider {
 		Vector3 m_center = Vector3.zero;
 		Vector3 m_size = Vector3.one;
-
-		public Vector3 center {
-			get { return m_center; }
-			set { m_center = value; }
-		}
 
 		public Vector3 size {
 			get { return m_size; }

@@ -44,22 +44,12 @@ namespace UnityEngine {
 			return (object)m_gameObject == null ? default(T) : m_gameObject.GetComponent<T>();
 		}
 
-		public T[] GetComponents<T>() {
-			return (object)m_gameObject == null ? new T[0] : m_gameObject.GetComponents<T>();
-		}
-
 		public T GetComponentInChildren<T>() {
 			return (object)m_gameObject == null ? default(T) : m_gameObject.GetComponentInChildren<T>();
 		}
 
 		public T[] GetComponentsInChildren<T>() {
 			return (object)m_gameObject == null ? new T[0] : m_gameObject.GetComponentsInChildren<T>();
-		}
-
-		public void SendMessage(string methodName, object value = null) {
-			if ((object)m_gameObject != null) {
-				m_gameObject.SendMessage(methodName, value);
-			}
 		}
 
 		/// Whether the engine sends this component's per-frame messages: alive and on an active object.

@@ -21,10 +21,6 @@ namespace UnityEngine {
 			Write(Text(message));
 		}
 
-		public static void Log(object message, Object context) {
-			Write(Text(message));
-		}
-
 		public static void LogWarning(object message) {
 			Write("Warning: " + Text(message));
 		}
@@ -34,10 +30,6 @@ namespace UnityEngine {
 		}
 
 		public static void LogError(object message) {
-			Write("Error: " + Text(message));
-		}
-
-		public static void LogError(object message, Object context) {
 			Write("Error: " + Text(message));
 		}
 
@@ -57,16 +49,6 @@ namespace UnityEngine {
 			}
 			Write(text);
 		}
-
-		public static void LogException(Exception exception, Object context) {
-			LogException(exception);
-		}
-
-		public static void DrawLine(Vector3 start, Vector3 end) {
-		}
-
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) {
-		}
 	}
 
 	public sealed class GUI {
@@ -79,12 +61,6 @@ namespace UnityEngine {
 
 		public static bool Button(Rect position, string text) {
 			return false;
-		}
-
-		public static void Label(Rect position, string text) {
-		}
-
-		public static void Box(Rect position, string text) {
 		}
 	}
 
@@ -100,7 +76,6 @@ namespace UnityEngine {
 	public sealed class Screen {
 		static int s_width = 1280;
 		static int s_height = 720;
-		static bool s_fullScreen;
 		static bool s_showCursor = true;
 
 		public static int width { get { return s_width; } }
@@ -109,12 +84,6 @@ namespace UnityEngine {
 		public static bool showCursor {
 			get { return s_showCursor; }
 			set { s_showCursor = value; }
-		}
-
-		public static void SetResolution(int width, int height, bool fullscreen) {
-			s_width = Math.Max(1, width);
-			s_height = Math.Max(1, height);
-			s_fullScreen = fullscreen;
 		}
 	}
 }

@@ -22,7 +22,6 @@ namespace UnityEngine {
 			internal MonoBehaviour owner;
 			internal string methodName;
 			internal float time;
-			internal float rate;
 			internal bool cancelled;
 		}
 
@@ -138,10 +137,8 @@ namespace UnityEngine {
 				return go.transform;
 			}
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true)) {
-				foreach (Type required in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 }) {
-					if (required != null && (object)go.GetComponent(required) == null) {
-						AddComponent(go, required);
-					}
+				if (req.m_Type0 != null && (object)go.GetComponent(req.m_Type0) == null) {
+					AddComponent(go, req.m_Type0);
 				}
 			}
 			Component c = (Component)Activator.CreateInstance(type, true);
@@ -178,7 +175,6 @@ namespace UnityEngine {
 			if (c.onEnableSent) {
 				c.onEnableSent = false;
 				c.EngineOnDisable();
-				SendLifecycle(c, "OnDisable");
 			}
 		}
 
@@ -372,7 +368,6 @@ namespace UnityEngine {
 		static GameObject CloneHierarchy(GameObject source, Transform parent, Dictionary<Object, Object> map, List<Component> newComponents) {
 			GameObject clone = new GameObject(source.name);
 			clone.tag = source.tag;
-			clone.layer = source.layer;
 			clone.m_activeSelf = source.m_activeSelf;
 			map[source] = clone;
 			map[source.transform] = clone.transform;
@@ -505,37 +500,6 @@ namespace UnityEngine {
 			}
 		}
 
-		internal static void SendToAsset(ScriptableObject asset, string message) {
-			MethodInfo m = FindMethod(asset.GetType(), message, 0);
-			if (m != null) {
-				Call(asset, m, null);
-			}
-		}
-
-		internal static void SendMessage(GameObject go, string methodName, object value) {
-			bool received = false;
-			foreach (Component c in go.components.ToArray()) {
-				MonoBehaviour mb = c as MonoBehaviour;
-				if ((object)mb == null || mb.destroyed) {
-					continue;
-				}
-				MethodInfo m = FindMethod(mb.GetType(), methodName, 1);
-				if (m != null && (value == null && !m.GetParameters()[0].ParameterType.IsValueType || m.GetParameters()[0].ParameterType.IsInstanceOfType(value))) {
-					received = true;
-					Call(mb, m, new object[] { value });
-					continue;
-				}
-				m = FindMethod(mb.GetType(), methodName, 0);
-				if (m != null) {
-					received = true;
-					Call(mb, m, null);
-				}
-			}
-			if (!received) {
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-			}
-		}
-
 		internal static void Broadcast(string message, object arg, bool withArgument) {
 			foreach (Component c in Components()) {
 				MonoBehaviour mb = c as MonoBehaviour;
@@ -553,12 +517,11 @@ namespace UnityEngine {
 
 		// ------------------------------------------------------------------ invokes
 
-		internal static void AddInvoke(MonoBehaviour owner, string methodName, float delay, float rate) {
+		internal static void AddInvoke(MonoBehaviour owner, string methodName, float delay) {
 			InvokeEntry e = new InvokeEntry();
 			e.owner = owner;
 			e.methodName = methodName;
 			e.time = Time.time + delay;
-			e.rate = rate;
 			invokes.Add(e);
 		}
 
@@ -570,15 +533,6 @@ namespace UnityEngine {
 					invokes.RemoveAt(i);
 				}
 			}
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string methodName) {
-			foreach (InvokeEntry e in invokes) {
-				if ((object)e.owner == owner && e.methodName == methodName) {
-					return true;
-				}
-			}
-			return false;
 		}
 
 		static void RunInvokes() {
@@ -593,12 +547,7 @@ namespace UnityEngine {
 				if (Time.time < e.time) {
 					continue;
 				}
-				if (e.rate < 0) {
-					invokes.Remove(e);
-				}
-				else {
-					e.time += e.rate;
-				}
+				invokes.Remove(e);
 				MethodInfo m = FindMethod(e.owner.GetType(), e.methodName, 0);
 				if (m == null) {
 					Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.methodName + " couldn't be called.");
@@ -715,9 +664,6 @@ namespace UnityEngine {
 					continue;
 				}
 				object w = co.waitFor;
-				if (w is WaitForEndOfFrame) {
-					continue;
-				}
 				if (w is WaitForSeconds) {
 					if (Time.time >= co.resumeTime) {
 						Step(co);
@@ -732,14 +678,6 @@ namespace UnityEngine {
 					continue;
 				}
 				Step(co);
-			}
-		}
-
-		static void RunEndOfFrameCoroutines() {
-			foreach (Coroutine co in coroutines.ToArray()) {
-				if (!co.done && co.waitFor is WaitForEndOfFrame && OwnerRunning(co)) {
-					Step(co);
-				}
 			}
 		}
 
@@ -804,7 +742,6 @@ namespace UnityEngine {
 				FlushDestroys();
 				RunPhase("LateUpdate");
 				RunPhase("OnGUI");
-				RunEndOfFrameCoroutines();
 				FlushDestroys();
 			}
 			finally {

@@ -21,19 +21,6 @@ namespace UnityEngine {
 			}
 		}
 
-		/// Seconds of unscaled time one Frame() lasts.
-		public static float FrameStep {
-			get { return s_frameStep; }
-			set {
-				if (value <= 0) {
-					throw new ArgumentException("FrameStep must be positive.");
-				}
-				s_frameStep = value;
-			}
-		}
-
-		public static bool IsBuildingScene { get { return Engine.building; } }
-
 		public static bool QuitRequested { get; set; }
 
 		/// Live objects, in creation order.
@@ -70,7 +57,6 @@ namespace UnityEngine {
 				Engine.DestroyScene(false);
 				Application.SetLoaded(entry.index, entry.name);
 				Engine.BuildScene(entry.build);
-				Engine.Broadcast("OnLevelWasLoaded", index, true);
 			}
 			finally {
 				loading = false;
@@ -112,18 +98,6 @@ namespace UnityEngine {
 
 		public static void TouchEnd(int fingerId) {
 			Input.QueueTouch(fingerId, Vector2.zero, false);
-		}
-
-		public static void MouseDown(Vector2 screenPosition) {
-			Input.QueueMouse(screenPosition, true);
-		}
-
-		public static void MouseUp() {
-			Input.QueueMouse(Vector2.zero, false);
-		}
-
-		public static void SetAcceleration(Vector3 acceleration) {
-			Input.SetAcceleration(acceleration);
 		}
 
 		public static void ApplicationPause(bool paused) {

@@ -10,9 +10,6 @@ namespace UnityEngine {
 		internal bool dontDestroyOnLoad;
 		string m_tag = "Untagged";
 
-		public GameObject() : this("New Game Object") {
-		}
-
 		public GameObject(string name) {
 			base.name = name;
 			Engine.RegisterObject(this);
@@ -26,8 +23,6 @@ namespace UnityEngine {
 			get { return m_tag; }
 			set { m_tag = value ?? "Untagged"; }
 		}
-
-		public int layer { get; set; }
 
 		public bool activeSelf { get { return m_activeSelf; } }
 
@@ -48,11 +43,9 @@ namespace UnityEngine {
 			Engine.ChangeHierarchy(this, delegate { m_activeSelf = value; });
 		}
 
-		public Animation animation { get { return GetComponent<Animation>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
 
 		public Component AddComponent(Type componentType) {
 			return Engine.AddComponent(this, componentType);
@@ -120,10 +113,6 @@ namespace UnityEngine {
 			for (int i = 0; i < m_transform.childCount; i++) {
 				m_transform.GetChild(i).gameObject.CollectInChildren(list);
 			}
-		}
-
-		public void SendMessage(string methodName, object value = null) {
-			Engine.SendMessage(this, methodName, value);
 		}
 
 		public static GameObject Find(string name) {

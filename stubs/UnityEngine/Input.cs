@@ -15,15 +15,11 @@ namespace UnityEngine {
 	public struct Touch {
 		internal int m_FingerId;
 		internal Vector2 m_Position;
-		internal Vector2 m_PositionDelta;
 		internal TouchPhase m_Phase;
-		internal int m_TapCount;
 
 		public int fingerId { get { return m_FingerId; } }
 		public Vector2 position { get { return m_Position; } }
-		public Vector2 deltaPosition { get { return m_PositionDelta; } }
 		public TouchPhase phase { get { return m_Phase; } }
-		public int tapCount { get { return m_TapCount; } }
 	}
 
 	public sealed class Input {
@@ -31,9 +27,7 @@ namespace UnityEngine {
 			KeyDown,
 			KeyUp,
 			TouchBegin,
-			TouchEnd,
-			MouseDown,
-			MouseUp
+			TouchEnd
 		}
 
 		struct PendingEvent {
@@ -79,7 +73,6 @@ namespace UnityEngine {
 			return upThisFrame.Contains(key);
 		}
 
-		public static bool anyKey { get { return held.Count > 0 || mouseHeld; } }
 		public static bool anyKeyDown { get { return downThisFrame.Count > 0 || mouseDownThisFrame; } }
 		public static string inputString { get { return s_inputString; } }
 
@@ -135,17 +128,6 @@ namespace UnityEngine {
 			pending.Add(e);
 		}
 
-		internal static void QueueMouse(Vector2 position, bool down) {
-			PendingEvent e = new PendingEvent();
-			e.kind = down ? EventKind.MouseDown : EventKind.MouseUp;
-			e.position = position;
-			pending.Add(e);
-		}
-
-		internal static void SetAcceleration(Vector3 value) {
-			s_acceleration = value;
-		}
-
 		static string KeyText(KeyCode key) {
 			if (key >= KeyCode.A && key <= KeyCode.Z) {
 				return ((char)key).ToString();
@@ -174,12 +156,10 @@ namespace UnityEngine {
 					continue;
 				}
 				t.m_Phase = TouchPhase.Stationary;
-				t.m_PositionDelta = Vector2.zero;
 				currentTouches[i] = t;
 			}
 			HashSet<KeyCode> changedKeys = new HashSet<KeyCode>();
 			HashSet<int> changedFingers = new HashSet<int>();
-			bool mouseChanged = false;
 			int used = 0;
 			foreach (PendingEvent e in pending) {
 				bool conflict;
@@ -188,13 +168,8 @@ namespace UnityEngine {
 					case EventKind.KeyUp:
 						conflict = !changedKeys.Add(e.key);
 						break;
-					case EventKind.TouchBegin:
-					case EventKind.TouchEnd:
-						conflict = !changedFingers.Add(e.fingerId);
-						break;
 					default:
-						conflict = mouseChanged;
-						mouseChanged = true;
+						conflict = !changedFingers.Add(e.fingerId);
 						break;
 				}
 				if (conflict) {
@@ -236,7 +211,6 @@ namespace UnityEngine {
 					int index = FindTouch(e.fingerId);
 					if (index >= 0) {
 						Touch moved = currentTouches[index];
-						moved.m_PositionDelta = e.position - moved.m_Position;
 						moved.m_Position = e.position;
 						moved.m_Phase = TouchPhase.Moved;
 						currentTouches[index] = moved;
@@ -246,7 +220,6 @@ namespace UnityEngine {
 						t.m_FingerId = e.fingerId;
 						t.m_Position = e.position;
 						t.m_Phase = TouchPhase.Began;
-						t.m_TapCount = 1;
 						currentTouches.Add(t);
 					}
 					break;
@@ -260,19 +233,6 @@ namespace UnityEngine {
 					}
 					break;
 				}
-				case EventKind.MouseDown:
-					s_mousePosition = e.position;
-					if (!mouseHeld) {
-						mouseHeld = true;
-						mouseDownThisFrame = true;
-					}
-					break;
-				case EventKind.MouseUp:
-					if (mouseHeld) {
-						mouseHeld = false;
-						mouseUpThisFrame = true;
-					}
-					break;
 			}
 		}
 

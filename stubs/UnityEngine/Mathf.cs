@@ -3,35 +3,11 @@ using System;
 
 namespace UnityEngine {
 	public struct Mathf {
-		public const float PI = (float)Math.PI;
-		public const float Infinity = float.PositiveInfinity;
-		public const float NegativeInfinity = float.NegativeInfinity;
 		public const float Deg2Rad = (float)(Math.PI / 180.0);
-		public const float Rad2Deg = (float)(180.0 / Math.PI);
-		public static readonly float Epsilon = float.Epsilon;
 
-		public static float Sin(float f) { return (float)Math.Sin(f); }
-		public static float Cos(float f) { return (float)Math.Cos(f); }
-		public static float Tan(float f) { return (float)Math.Tan(f); }
-		public static float Asin(float f) { return (float)Math.Asin(f); }
-		public static float Acos(float f) { return (float)Math.Acos(f); }
-		public static float Atan(float f) { return (float)Math.Atan(f); }
-		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
-		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int value) { return Math.Abs(value); }
-		public static float Min(float a, float b) { return a < b ? a : b; }
-		public static int Min(int a, int b) { return a < b ? a : b; }
-		public static float Max(float a, float b) { return a > b ? a : b; }
-		public static int Max(int a, int b) { return a > b ? a : b; }
-		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
-		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
 		public static float Floor(float f) { return (float)Math.Floor(f); }
-		public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
-		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
-		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 		public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
-		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 
 		public static float Clamp(float value, float min, float max) {
 			if (value < min) {
@@ -77,23 +53,6 @@ namespace UnityEngine {
 
 	public sealed class Random {
 		static System.Random generator = new System.Random();
-		static int currentSeed;
-
-		public static int seed {
-			get { return currentSeed; }
-			set {
-				currentSeed = value;
-				generator = new System.Random(value);
-			}
-		}
-
-		public static float value {
-			get { return (float)generator.NextDouble(); }
-		}
-
-		public static float Range(float min, float max) {
-			return min + (float)generator.NextDouble() * (max - min);
-		}
 
 		public static int Range(int min, int max) {
 			if (max <= min) {
@@ -112,27 +71,9 @@ namespace UnityEngine {
 			m_extents = size * 0.5f;
 		}
 
-		public Vector3 center { get { return m_center; } set { m_center = value; } }
-		public Vector3 size { get { return m_extents * 2f; } set { m_extents = value * 0.5f; } }
-		public Vector3 extents { get { return m_extents; } set { m_extents = value; } }
-		public Vector3 min { get { return m_center - m_extents; } set { SetMinMax(value, max); } }
-		public Vector3 max { get { return m_center + m_extents; } set { SetMinMax(min, value); } }
-
-		public void SetMinMax(Vector3 min, Vector3 max) {
-			m_extents = (max - min) * 0.5f;
-			m_center = min + m_extents;
-		}
-
-		public bool Contains(Vector3 point) {
-			Vector3 lo = min;
-			Vector3 hi = max;
-			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
-		}
-
-		public bool IntersectRay(Ray ray) {
-			float distance;
-			return IntersectRay(ray, out distance);
-		}
+		public Vector3 size { get { return m_extents * 2f; } }
+		public Vector3 min { get { return m_center - m_extents; } }
+		public Vector3 max { get { return m_center + m_extents; } }
 
 		public bool IntersectRay(Ray ray, out float distance) {
 			// Slab test; the distance is where the ray enters the box (0 when it starts inside).
@@ -187,12 +128,8 @@ namespace UnityEngine {
 			m_direction = direction.normalized;
 		}
 
-		public Vector3 origin { get { return m_origin; } set { m_origin = value; } }
-		public Vector3 direction { get { return m_direction; } set { m_direction = value.normalized; } }
-
-		public Vector3 GetPoint(float distance) {
-			return m_origin + m_direction * distance;
-		}
+		public Vector3 origin { get { return m_origin; } }
+		public Vector3 direction { get { return m_direction; } }
 
 		public override string ToString() {
 			return string.Format("Origin: {0}, Dir: {1}", m_origin, m_direction);

@@ -5,23 +5,11 @@ using System.Collections;
 namespace UnityEngine {
 	public class MonoBehaviour : Behaviour {
 		public void Invoke(string methodName, float time) {
-			Engine.AddInvoke(this, methodName, time, -1f);
-		}
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate) {
-			Engine.AddInvoke(this, methodName, time, repeatRate);
-		}
-
-		public void CancelInvoke() {
-			Engine.CancelInvokes(this, null);
+			Engine.AddInvoke(this, methodName, time);
 		}
 
 		public void CancelInvoke(string methodName) {
 			Engine.CancelInvokes(this, methodName);
-		}
-
-		public bool IsInvoking(string methodName) {
-			return Engine.IsInvoking(this, methodName);
 		}
 
 		public Coroutine StartCoroutine(IEnumerator routine) {
@@ -32,24 +20,8 @@ namespace UnityEngine {
 			return Engine.StartCoroutine(this, methodName, null, false);
 		}
 
-		public Coroutine StartCoroutine(string methodName, object value) {
-			return Engine.StartCoroutine(this, methodName, value, true);
-		}
-
 		public void StopCoroutine(string methodName) {
 			Engine.StopCoroutines(this, methodName, null);
-		}
-
-		public void StopCoroutine(IEnumerator routine) {
-			Engine.StopCoroutines(this, null, routine);
-		}
-
-		public void StopAllCoroutines() {
-			Engine.StopCoroutines(this, null, null);
-		}
-
-		public static void print(object message) {
-			Debug.Log(message);
 		}
 	}
 }

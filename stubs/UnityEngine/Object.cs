@@ -23,16 +23,8 @@ namespace UnityEngine {
 			set { objectName = value; }
 		}
 
-		public int GetInstanceID() {
-			return instanceId;
-		}
-
 		internal void NewInstanceId() {
 			instanceId = nextInstanceId++;
-		}
-
-		internal bool IsAlive {
-			get { return !destroyed; }
 		}
 
 		public static void Destroy(Object obj) {
@@ -114,10 +106,6 @@ namespace UnityEngine {
 
 		public static bool operator !=(Object x, Object y) {
 			return !CompareObjects(x, y);
-		}
-
-		public static implicit operator bool(Object exists) {
-			return (object)exists != null && !exists.destroyed;
 		}
 	}
 }

@@ -19,41 +19,16 @@ namespace UnityEngine {
 		}
 
 		public static int GetInt(string key) {
-			return GetInt(key, 0);
-		}
-
-		public static int GetInt(string key, int defaultValue) {
 			object v;
 			if (values.TryGetValue(key, out v) && v is int) {
 				return (int)v;
 			}
-			return defaultValue;
-		}
-
-		public static void SetFloat(string key, float value) {
-			values[key] = value;
-			Write();
-		}
-
-		public static float GetFloat(string key) {
-			return GetFloat(key, 0f);
-		}
-
-		public static float GetFloat(string key, float defaultValue) {
-			object v;
-			if (values.TryGetValue(key, out v) && v is float) {
-				return (float)v;
-			}
-			return defaultValue;
+			return 0;
 		}
 
 		public static void SetString(string key, string value) {
 			values[key] = value ?? "";
 			Write();
-		}
-
-		public static string GetString(string key) {
-			return GetString(key, "");
 		}
 
 		public static string GetString(string key, string defaultValue) {
@@ -62,24 +37,6 @@ namespace UnityEngine {
 				return (string)v;
 			}
 			return defaultValue;
-		}
-
-		public static bool HasKey(string key) {
-			return values.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key) {
-			values.Remove(key);
-			Write();
-		}
-
-		public static void DeleteAll() {
-			values.Clear();
-			Write();
-		}
-
-		public static void Save() {
-			Write();
 		}
 
 		static string FilePath {

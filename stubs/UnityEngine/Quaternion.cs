@@ -17,46 +17,6 @@ namespace UnityEngine {
 
 		public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
 
-		public Vector3 eulerAngles {
-			get {
-				// Unity's order: rotate around Z, then X, then Y (R = Ry * Rx * Rz).
-				float m00 = 1 - 2 * (y * y + z * z);
-				float m02 = 2 * (x * z + w * y);
-				float m10 = 2 * (x * y + w * z);
-				float m11 = 1 - 2 * (x * x + z * z);
-				float m12 = 2 * (y * z - w * x);
-				float m20 = 2 * (x * z - w * y);
-				float m22 = 1 - 2 * (x * x + y * y);
-				float sx = Mathf.Clamp(-m12, -1f, 1f);
-				float ax = (float)Math.Asin(sx);
-				float ay;
-				float az;
-				if (Math.Abs(sx) < 0.99999f) {
-					ay = (float)Math.Atan2(m02, m22);
-					az = (float)Math.Atan2(m10, m11);
-				}
-				else {
-					ay = (float)Math.Atan2(-m20, m00);
-					az = 0;
-				}
-				return new Vector3(Wrap360(ax * Mathf.Rad2Deg), Wrap360(ay * Mathf.Rad2Deg), Wrap360(az * Mathf.Rad2Deg));
-			}
-			set {
-				this = Euler(value);
-			}
-		}
-
-		static float Wrap360(float a) {
-			a %= 360f;
-			if (a < 0) {
-				a += 360f;
-			}
-			if (a >= 360f) {
-				a -= 360f;
-			}
-			return a;
-		}
-
 		public static Quaternion AngleAxis(float angle, Vector3 axis) {
 			Vector3 n = axis.normalized;
 			if (n.sqrMagnitude == 0) {
@@ -67,16 +27,8 @@ namespace UnityEngine {
 			return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(half));
 		}
 
-		public static Quaternion Euler(float x, float y, float z) {
-			return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
-		}
-
 		public static Quaternion Euler(Vector3 euler) {
-			return Euler(euler.x, euler.y, euler.z);
-		}
-
-		public static Quaternion LookRotation(Vector3 forward) {
-			return LookRotation(forward, Vector3.up);
+			return AngleAxis(euler.y, Vector3.up) * AngleAxis(euler.x, Vector3.right) * AngleAxis(euler.z, Vector3.forward);
 		}
 
 		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards) {
@@ -136,10 +88,6 @@ namespace UnityEngine {
 			return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
 		}
 
-		public static float Dot(Quaternion a, Quaternion b) {
-			return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-		}
-
 		public static Quaternion operator *(Quaternion a, Quaternion b) {
 			return new Quaternion(
 				a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
@@ -153,14 +101,6 @@ namespace UnityEngine {
 			Vector3 u = new Vector3(q.x, q.y, q.z);
 			Vector3 t = Vector3.Cross(u, v) * 2f;
 			return v + t * q.w + Vector3.Cross(u, t);
-		}
-
-		public static bool operator ==(Quaternion a, Quaternion b) {
-			return Dot(a, b) > 0.999999f;
-		}
-
-		public static bool operator !=(Quaternion a, Quaternion b) {
-			return !(a == b);
 		}
 
 		public override bool Equals(object other) {
@@ -181,10 +121,10 @@ namespace UnityEngine {
 	}
 
 	public struct Matrix4x4 {
-		public float m00, m01, m02, m03;
-		public float m10, m11, m12, m13;
-		public float m20, m21, m22, m23;
-		public float m30, m31, m32, m33;
+		public float m00;
+		public float m11;
+		public float m22;
+		public float m33;
 
 		public static Matrix4x4 identity {
 			get {

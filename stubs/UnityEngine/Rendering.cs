@@ -1,35 +1,14 @@
 // Part of the stand-in for the Unity engine (Unity 4 API) used to build and run the game's scripts on .NET.
 // Nothing is drawn: renderers, materials and meshes only keep what the scripts set.
-using System;
 
 namespace UnityEngine {
 	public class Texture : Object {
-		internal int m_width;
-		internal int m_height;
-
 		protected Texture() {
-		}
-
-		public virtual int width {
-			get { return m_width; }
-			set { m_width = value; }
-		}
-
-		public virtual int height {
-			get { return m_height; }
-			set { m_height = value; }
 		}
 	}
 
 	public sealed class Texture2D : Texture {
 		internal Texture2D() {
-			m_width = 1;
-			m_height = 1;
-		}
-
-		public Texture2D(int width, int height) {
-			m_width = width;
-			m_height = height;
 		}
 	}
 
@@ -62,13 +41,10 @@ namespace UnityEngine {
 
 	public sealed class Mesh : Object {
 		Vector3[] m_vertices = new Vector3[0];
-		Vector3[] m_normals = new Vector3[0];
 		int[] m_triangles = new int[0];
 		Vector2[] m_uv = new Vector2[0];
 		Vector2[] m_uv1 = new Vector2[0];
 		Vector2[] m_uv2 = new Vector2[0];
-		Color[] m_colors = new Color[0];
-		Bounds m_bounds;
 
 		public Mesh() {
 		}
@@ -78,44 +54,16 @@ namespace UnityEngine {
 		}
 
 		public Vector3[] vertices { get { return Copy(m_vertices); } set { m_vertices = Copy(value); } }
-		public Vector3[] normals { get { return Copy(m_normals); } set { m_normals = Copy(value); } }
 		public int[] triangles { get { return Copy(m_triangles); } set { m_triangles = Copy(value); } }
 		public Vector2[] uv { get { return Copy(m_uv); } set { m_uv = Copy(value); } }
 		public Vector2[] uv1 { get { return Copy(m_uv1); } set { m_uv1 = Copy(value); } }
 		public Vector2[] uv2 { get { return Copy(m_uv2); } set { m_uv2 = Copy(value); } }
-		public Color[] colors { get { return Copy(m_colors); } set { m_colors = Copy(value); } }
-		public Bounds bounds { get { return m_bounds; } set { m_bounds = value; } }
 
+		/// Nothing reads bounds or normals here; kept for the scripts that call them.
 		public void RecalculateBounds() {
-			if (m_vertices.Length == 0) {
-				m_bounds = new Bounds(Vector3.zero, Vector3.zero);
-				return;
-			}
-			Vector3 min = m_vertices[0];
-			Vector3 max = m_vertices[0];
-			foreach (Vector3 v in m_vertices) {
-				min = Vector3.Min(min, v);
-				max = Vector3.Max(max, v);
-			}
-			m_bounds = new Bounds((min + max) * 0.5f, max - min);
 		}
 
 		public void RecalculateNormals() {
-			Vector3[] normals = new Vector3[m_vertices.Length];
-			for (int i = 0; i + 2 < m_triangles.Length; i += 3) {
-				int a = m_triangles[i], b = m_triangles[i + 1], c = m_triangles[i + 2];
-				if (a >= normals.Length || b >= normals.Length || c >= normals.Length) {
-					continue;
-				}
-				Vector3 n = Vector3.Cross(m_vertices[b] - m_vertices[a], m_vertices[c] - m_vertices[a]);
-				normals[a] += n;
-				normals[b] += n;
-				normals[c] += n;
-			}
-			for (int i = 0; i < normals.Length; i++) {
-				normals[i] = normals[i].normalized;
-			}
-			m_normals = normals;
 		}
 	}
 
@@ -146,27 +94,6 @@ namespace UnityEngine {
 			}
 		}
 
-		public Material sharedMaterial {
-			get { return m_sharedMaterial; }
-			set {
-				m_sharedMaterial = value;
-				m_ownsMaterial = false;
-			}
-		}
-
-		public Bounds bounds {
-			get {
-				MeshFilter filter = GetComponent<MeshFilter>();
-				Mesh mesh = (object)filter != null ? filter.sharedMesh : null;
-				if ((object)mesh == null) {
-					return new Bounds(transform.position, Vector3.zero);
-				}
-				Bounds local = mesh.bounds;
-				Vector3 scale = transform.lossyScale;
-				return new Bounds(transform.TransformPoint(local.center), Collider.Abs(Vector3.Scale(local.size, scale)));
-			}
-		}
-
 		internal override void OnCloned() {
 			m_ownsMaterial = false;
 		}
@@ -187,47 +114,9 @@ namespace UnityEngine {
 			}
 			set { m_mesh = value; }
 		}
-
-		public Mesh sharedMesh {
-			get { return m_mesh; }
-			set { m_mesh = value; }
-		}
 	}
 
 	public sealed class LineRenderer : Renderer {
-		Vector3[] m_positions = new Vector3[0];
-		float m_startWidth = 1f;
-		float m_endWidth = 1f;
-		Color m_startColor = Color.white;
-		Color m_endColor = Color.white;
-
-		public void SetVertexCount(int count) {
-			Vector3[] positions = new Vector3[Math.Max(0, count)];
-			Array.Copy(m_positions, positions, Math.Min(m_positions.Length, positions.Length));
-			m_positions = positions;
-		}
-
-		public void SetPosition(int index, Vector3 position) {
-			if (index < 0 || index >= m_positions.Length) {
-				throw new UnityException("LineRenderer.SetPosition index out of bounds!");
-			}
-			m_positions[index] = position;
-		}
-
-		public void SetWidth(float start, float end) {
-			m_startWidth = start;
-			m_endWidth = end;
-		}
-
-		public void SetColors(Color start, Color end) {
-			m_startColor = start;
-			m_endColor = end;
-		}
-
-		internal override void OnCloned() {
-			base.OnCloned();
-			m_positions = (Vector3[])m_positions.Clone();
-		}
 	}
 
 	public sealed class TrailRenderer : Renderer {

@@ -19,10 +19,7 @@ namespace UnityEngine {
 				Debug.LogError("Instance of " + (type == null ? "null" : type.Name) + " couldn't be created because it is not a ScriptableObject.");
 				return null;
 			}
-			ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
-			Engine.SendToAsset(so, "Awake");
-			Engine.SendToAsset(so, "OnEnable");
-			return so;
+			return (ScriptableObject)Activator.CreateInstance(type, true);
 		}
 
 		public static T CreateInstance<T>() where T : ScriptableObject {
@@ -50,8 +47,6 @@ namespace UnityEngine {
 			}
 		}
 
-		public byte[] bytes { get { return m_bytes; } }
-
 		public override string ToString() {
 			return text;
 		}
@@ -68,10 +63,6 @@ namespace UnityEngine {
 
 		public static Object Load(string path) {
 			return Load(path, null);
-		}
-
-		public static T Load<T>(string path) where T : Object {
-			return Load(path, typeof(T)) as T;
 		}
 
 		public static Object Load(string path, Type systemTypeInstance) {
@@ -174,7 +165,7 @@ namespace UnityEngine {
 				placeholder = AudioClip.Create(AssetName(path), 44100, 1, 44100, false);
 			}
 			else if (type == typeof(Texture2D)) {
-				placeholder = new Texture2D(1, 1);
+				placeholder = new Texture2D();
 			}
 			else {
 				placeholder = (Object)Activator.CreateInstance(type, true);
@@ -256,8 +247,6 @@ namespace UnityEngine {
 			if (string.IsNullOrEmpty(so.name)) {
 				so.name = AssetName(path);
 			}
-			Engine.SendToAsset(so, "Awake");
-			Engine.SendToAsset(so, "OnEnable");
 			return so;
 		}
 

@@ -27,7 +27,6 @@ namespace UnityEngine {
 		}
 
 		public Vector3 localEulerAngles {
-			get { return m_localRotation.eulerAngles; }
 			set { m_localRotation = Quaternion.Euler(value); }
 		}
 
@@ -39,11 +38,6 @@ namespace UnityEngine {
 		public Quaternion rotation {
 			get { return (object)m_parent == null ? m_localRotation : m_parent.rotation * m_localRotation; }
 			set { m_localRotation = (object)m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
-		}
-
-		public Vector3 eulerAngles {
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 lossyScale {
