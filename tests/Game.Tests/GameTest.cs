@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -40,6 +41,19 @@ namespace Game.Tests {
 		protected static void Load(int scene) {
 			EngineHost.LoadScene(scene);
 			EngineHost.Frame();
+		}
+
+		/// <summary>
+		/// The object of that name (under a parent of that name, if given): the shown one, else the
+		/// last one built.
+		/// </summary>
+		protected static GameObject Find(string name, string parent = null) {
+			return EngineHost.AllObjects.Where(go => go.name == name && (parent == null || go.transform.parent.name == parent))
+				.OrderBy(go => go.activeInHierarchy).Last();
+		}
+
+		protected static string Text(string name, string parent = null) {
+			return Find(name, parent).GetComponent<SpriteText>().Text;
 		}
 
 		public virtual void Dispose() {

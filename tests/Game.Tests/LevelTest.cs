@@ -21,17 +21,6 @@ namespace Game.Tests {
 		protected static AudioSource Music { get { return Emitter.musicAudioSource; } }
 		protected static int Score { get { return int.Parse(Gui.totalScoreSpriteText.Text); } }
 
-		/// <summary>
-		/// The live object of that name built last, or the child of that name of parent.
-		/// </summary>
-		protected static GameObject Find(string name, string parent = null) {
-			return EngineHost.AllObjects.Last(go => go.name == name && (parent == null || go.transform.parent.name == parent));
-		}
-
-		protected static string Text(string name, string parent = null) {
-			return Find(name, parent).GetComponent<SpriteText>().Text;
-		}
-
 		protected static Vector3 Scale(string name) {
 			return Find(name).transform.localScale;
 		}

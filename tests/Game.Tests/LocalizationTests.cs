@@ -20,8 +20,8 @@ namespace Game.Tests {
 		public void ChangingLanguageTellsItsListenersAndRefreshesEveryTextUnlessOneDid() {
 			Ui.Menu();
 			Run("tap ChapterSelect");
-			SpriteText shown = Ui.Find("Chapter0Score").GetComponent<SpriteText>();
-			SpriteText hidden = Ui.Find("BTWiFiNotification").GetComponent<SpriteText>();
+			SpriteText shown = Find("Chapter0Score").GetComponent<SpriteText>();
+			SpriteText hidden = Find("BTWiFiNotification").GetComponent<SpriteText>();
 			List<Language> told = new List<Language>();
 			Localization.LanguaugeChangedEventHandler listener = args => told.Add(args.current);
 			Localization.LanguaugeChangedEventHandler selfUpdating = args => args.spriteTextUpdated = true;

@@ -23,17 +23,6 @@ namespace Game.Tests {
 			return EngineHost.AllObjects.Any(go => go.name == name && go.activeInHierarchy);
 		}
 
-		/// <summary>
-		/// The shown object of that name, or the last one built.
-		/// </summary>
-		public static GameObject Find(string name) {
-			return EngineHost.AllObjects.Where(go => go.name == name).OrderBy(go => go.activeInHierarchy).Last();
-		}
-
-		public static string Text(string name) {
-			return Find(name).GetComponent<SpriteText>().Text;
-		}
-
 		public static string Logged(params string[] commands) {
 			TextWriter console = Console.Out;
 			StringWriter log = new StringWriter();
@@ -149,12 +138,12 @@ namespace Game.Tests {
 			Saver.Instance.SetLevelResults(Difficulty.Easy, 2, true, 300, 1, false);
 			Ui.Menu();
 			Run("tap ChapterSelect");
-			Assert.Equal("1234", Ui.Text("Chapter0Score"));
+			Assert.Equal("1234", Text("Chapter0Score"));
 			Assert.False(Ui.Shown("Chapter1Cover"));
 			Assert.True(Ui.Shown("Chapter2Cover"));
 			Run("tap Chapter1");
 			Assert.Equal(new[] { "NormalSlot" }, new[] { "EasySlot", "NormalSlot", "HardSlot", "ChopinSlot" }.Where(Ui.Shown));
-			Assert.Equal("500", Ui.Text("NormalScore"));
+			Assert.Equal("500", Text("NormalScore"));
 			Assert.True(Ui.Shown("NormalStar0") && !Ui.Shown("NormalStar1"));
 			Run("tap Normal", "wait 3");
 			Assert.Equal(4, Application.loadedLevel);
@@ -169,7 +158,7 @@ namespace Game.Tests {
 			Ui.Menu();
 			Run("tap Play", "tap Arena", "tap Arena0");
 			Assert.True(Ui.Shown("ArenaPadlockPopup"));
-			Assert.Equal("HARD", Ui.Text("ArenaDifficulty"));
+			Assert.Equal("HARD", Text("ArenaDifficulty"));
 			Run("tap Close");
 			Assert.False(Ui.Shown("ArenaPadlockPopup"));
 			Saver.Instance.SetLevelResults(Difficulty.Hard, 8, true, 100, 1, false);
@@ -190,8 +179,8 @@ namespace Game.Tests {
 			Assert.False(Ui.Shown("Next"));
 			Run("tap Previous", "tap Previous");
 			Assert.True(Ui.Shown("MovieBoard0"));
-			Assert.True(Ui.Find("FranceFinisherLocked").GetComponent<MeshRenderer>().enabled);
-			Assert.False(Ui.Find("FranceIntroLocked").GetComponent<MeshRenderer>().enabled);
+			Assert.True(Find("FranceFinisherLocked").GetComponent<MeshRenderer>().enabled);
+			Assert.False(Find("FranceIntroLocked").GetComponent<MeshRenderer>().enabled);
 			Run("tap FranceFinisher");
 			Assert.False(Ui.Shown("AdsPopup"));
 			Run("tap FranceIntro");

@@ -45,7 +45,7 @@ namespace Game.Tests {
 			Ui.Menu();
 			Run("tap ChapterSelect");
 			Assert.True(Ui.Shown("ChapterSelectBoard"));
-			Assert.Equal("0", Ui.Text("Chapter0Score"));
+			Assert.Equal("0", Text("Chapter0Score"));
 		}
 	}
 }
