@@ -99,6 +99,14 @@ namespace Host {
 				else
 					Console.WriteLine("wait needs seconds: " + arg);
 				break;
+			case "leave":
+				EngineHost.ApplicationFocus(false);
+				EngineHost.ApplicationPause(true);
+				break;
+			case "return":
+				EngineHost.ApplicationPause(false);
+				EngineHost.ApplicationFocus(true);
+				break;
 			case "show":
 				Show();
 				break;

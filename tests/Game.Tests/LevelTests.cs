@@ -139,7 +139,7 @@ namespace Game.Tests {
 			Load(3);
 			Run("wait 3");
 			float music = Music.time;
-			EngineHost.ApplicationFocus(false);
+			Run("leave");
 			Assert.Equal(new Vector3(1f, 1f, 1f), Scale("PausePopup"));
 			Assert.Equal(0f, Time.timeScale);
 			Assert.False(Music.isPlaying);

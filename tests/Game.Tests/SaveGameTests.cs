@@ -15,7 +15,7 @@ namespace Game.Tests {
 				Catch(note, note == 4 ? Good : Perfect);
 			At(11f);
 			float music = Music.time;
-			EngineHost.ApplicationPause(true);
+			Run("leave");
 			string score = Gui.totalScoreSpriteText.Text;
 			int chart = Private<int>(Emitter, "currentItem");
 			Dictionary<string, string> flying = Flying();
@@ -51,7 +51,7 @@ namespace Game.Tests {
 		public void ADamagedOrForeignSaveIsRejectedAndTheMenuDeletesIt(bool foreign) {
 			Load(3);
 			Run("wait 3");
-			EngineHost.ApplicationPause(true);
+			Run("leave");
 			string path = Platform.Current.GetSaveGameFilePath(0);
 			byte[] data = File.ReadAllBytes(path);
 			data[foreign ? 0 : data.Length / 2] ^= 0x55;
@@ -69,8 +69,7 @@ namespace Game.Tests {
 		public void NoSaveIsWrittenAfterTheLevelHasEnded() {
 			Load(3);
 			Run("wait 28");
-			EngineHost.ApplicationPause(true);
-			Run("quit");
+			Run("leave", "quit");
 			Assert.False(FredericSaveGame.HasSaveGame());
 		}
 
