@@ -48,10 +48,16 @@ public class Saver {
 	/// </summary>
 	public int sceneToLoad = 1;
 	/// <summary>
-	/// The campaign's next level number, -1 before a campaign is started.
+	/// The campaign's next level number, -1 before a campaign is started; stored when set.
 	/// </summary>
-	public int SaveGameLevel = -1;
-	public Difficulty SaveDifficulty;
+	public int SaveGameLevel {
+		get { return saveGameLevel; }
+		set { saveGameLevel = value; CloudSave(false); }
+	}
+	public Difficulty SaveDifficulty {
+		get { return saveDifficulty; }
+		set { saveDifficulty = value; CloudSave(false); }
+	}
 	public int serverFinishedLevel;
 	public int gameMode = GAMEMODE_CAMPAIGN;
 	public Difficulty difficulty;
@@ -85,6 +91,8 @@ public class Saver {
 	/// Unlocked movies, indexed [level number][Enums.LevelMovie].
 	/// </summary>
 	private bool[][] movies = NewMovies();
+	private int saveGameLevel = -1;
+	private Difficulty saveDifficulty;
 	private bool adsRemoved;
 	private bool bonusLevelBought;
 	private bool loaded;
@@ -300,8 +308,8 @@ public class Saver {
 			ProgressFile file = JsonSerializer.Deserialize<ProgressFile>(data, fileOptions);
 			results = file.results;
 			movies = file.movies;
-			SaveGameLevel = file.saveGameLevel;
-			SaveDifficulty = file.saveDifficulty;
+			saveGameLevel = file.saveGameLevel;
+			saveDifficulty = file.saveDifficulty;
 			difficulty = file.difficulty;
 			gameMode = file.gameMode;
 			adsRemoved = file.adsRemoved;

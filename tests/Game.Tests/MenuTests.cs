@@ -110,19 +110,22 @@ namespace Game.Tests {
 		}
 
 		[Fact]
-		public void NewGameStartsTheCampaignAndLoadsFrancesVersusThroughTheLoader() {
+		public void NewGameStartsTheCampaignKeptForTheNextStartAndLoadsFrancesVersusThroughTheLoader() {
 			Ui.Menu();
 			Run("tap Play", "tap NewGame", "tap Hard");
 			Assert.Equal(0, Application.loadedLevel);
-			Assert.Equal(0, Saver.Instance.SaveGameLevel);
-			Assert.Equal(Difficulty.Hard, Saver.Instance.SaveDifficulty);
 			Assert.Equal(Difficulty.Hard, Saver.Instance.difficulty);
 			Run("wait 3");
 			Assert.Equal(2, Application.loadedLevel);
+			Saver.Reset();
+			Saver.Instance.Init();
+			Assert.Equal(0, Saver.Instance.SaveGameLevel);
+			Assert.Equal(Difficulty.Hard, Saver.Instance.SaveDifficulty);
 		}
 
 		[Fact]
 		public void ContinueLoadsTheCampaignsNextStage() {
+			Saver.Instance.Init();
 			Saver.Instance.SaveGameLevel = 3;
 			Saver.Instance.SaveDifficulty = Difficulty.Chopin;
 			Ui.Menu();
