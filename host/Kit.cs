@@ -49,13 +49,6 @@ namespace Host {
 		}
 
 		/// <summary>
-		/// One button per entry of an enum, in the enum's order, named after the entries.
-		/// </summary>
-		public static BroadcastCollider[] Buttons<E>(Transform parent) where E : struct, Enum {
-			return Buttons(parent, Enum.GetNames(typeof(E)));
-		}
-
-		/// <summary>
 		/// One button per entry of an enum given by its type (a script's private nested enum).
 		/// </summary>
 		public static BroadcastCollider[] Buttons(Transform parent, Type enumType) {
@@ -124,13 +117,6 @@ namespace Host {
 			if (clips.Length > 0 && animation.clip == null)
 				animation.clip = clips[0];
 			return animation;
-		}
-
-		/// <summary>
-		/// An Animation with a clip of one second for each name.
-		/// </summary>
-		public static Animation Anim(GameObject go, params string[] clipNames) {
-			return Anim(go, Array.ConvertAll(clipNames, name => Clip(name, 1f)));
 		}
 
 		/// <summary>

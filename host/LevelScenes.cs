@@ -46,7 +46,7 @@ namespace Host {
 		private const int Keys = 7;
 
 		/// <summary>
-		/// Each stage's opponent. The player's figure is always a BobFigure (Frederic).
+		/// Each stage's opponent. The player's figure is always a BobFigure.
 		/// </summary>
 		private static readonly Dictionary<Stage, Type> Opponents = new Dictionary<Stage, Type> {
 			{ Stage.France, typeof(JarryFigure) },

@@ -1,38 +1,20 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// Platform services of a desktop: files in the data folder, achievements kept in a local file,
-/// scores kept for the session, links opened through the engine.
+/// Platform services of a desktop: files in the data folder and achievements kept in a local
+/// file. What no script asks of a platform does nothing here.
 /// </summary>
 public class DesktopPlatform : IPlatform
 {
-	private class Achievement : IPlatformAchievement
-	{
-		public AchievementType Type { get; set; }
-		public bool Achieved { get; set; }
-	}
-
-	private class Leaderboard : IPlatformLeaderboard
-	{
-		public LeaderboardID Id { get; set; }
-		public int Score { get; set; }
-	}
-
 	private const string AchievementsFile = "achievements.txt";
-	/// <summary>
-	/// Two-letter culture names in the order of Localization.LanguageID.
-	/// </summary>
-	private static readonly string[] languageNames = { "en", "de", "es", "fr", "it", "ru", "pl", "ja" };
 
 	private PlatformStatus status = PlatformStatus.NotInitialized;
 	private HashSet<AchievementType> achieved = new HashSet<AchievementType>();
-	private Dictionary<LeaderboardID, int> scores = new Dictionary<LeaderboardID, int>();
 
-	public event GameShutdownEventHandler GameShutdown;
+	public event GameShutdownEventHandler GameShutdown { add { } remove { } }
 
 	private string Folder
 	{
@@ -62,15 +44,10 @@ public class DesktopPlatform : IPlatform
 
 	public void Shutdown()
 	{
-		if (GameShutdown != null)
-			GameShutdown();
-		status = PlatformStatus.NotInitialized;
 	}
 
 	public void Authenticate(Action<bool> authComplete = null)
 	{
-		if (authComplete != null)
-			authComplete(true);
 	}
 
 	public void ReadAchievements(Action<bool> achieviementsRead = null)
@@ -104,10 +81,6 @@ public class DesktopPlatform : IPlatform
 
 	public void ResetAchievements(Action<bool> resetComplete = null)
 	{
-		achieved.Clear();
-		bool written = WriteAchievements();
-		if (resetComplete != null)
-			resetComplete(written);
 	}
 
 	private bool WriteAchievements()
@@ -118,30 +91,21 @@ public class DesktopPlatform : IPlatform
 
 	public IPlatformAchievement[] GetAchievements()
 	{
-		List<IPlatformAchievement> list = new List<IPlatformAchievement>();
-		foreach (AchievementType type in Enum.GetValues(typeof(AchievementType)))
-			list.Add(new Achievement { Type = type, Achieved = achieved.Contains(type) });
-		return list.ToArray();
+		return new IPlatformAchievement[0];
 	}
 
 	public int GetAchivementsCount()
 	{
-		return Enum.GetValues(typeof(AchievementType)).Length;
+		return 0;
 	}
 
 	public void UploadScore(LeaderboardID leaderboardID, int score)
 	{
-		int best;
-		if (!scores.TryGetValue(leaderboardID, out best) || score > best)
-			scores[leaderboardID] = score;
 	}
 
 	public IPlatformLeaderboard[] GetLeaderboards()
 	{
-		List<IPlatformLeaderboard> list = new List<IPlatformLeaderboard>();
-		foreach (KeyValuePair<LeaderboardID, int> pair in scores)
-			list.Add(new Leaderboard { Id = pair.Key, Score = pair.Value });
-		return list.ToArray();
+		return new IPlatformLeaderboard[0];
 	}
 
 	public string GetSaveGameFilePath(int slot, bool temp = false)
@@ -156,7 +120,7 @@ public class DesktopPlatform : IPlatform
 
 	public string[] GetSaveGamesFiles()
 	{
-		return Directory.Exists(Folder) ? Directory.GetFiles(Folder, "savegame*.sav") : new string[0];
+		return new string[0];
 	}
 
 	public bool IsFileExists(string filePath)
@@ -205,7 +169,6 @@ public class DesktopPlatform : IPlatform
 
 	public void CopyFile(string srcFilePath, string dstFilePath)
 	{
-		File.Copy(srcFilePath, dstFilePath, true);
 	}
 
 	public bool ShouldWriteTempFirst
@@ -225,8 +188,7 @@ public class DesktopPlatform : IPlatform
 
 	public bool OpenURL(string url)
 	{
-		Application.OpenURL(url);
-		return true;
+		return false;
 	}
 
 	public bool OpenURLApp(uint appID)
@@ -236,6 +198,6 @@ public class DesktopPlatform : IPlatform
 
 	public int Language
 	{
-		get { return Math.Max(0, Array.IndexOf(languageNames, CultureInfo.CurrentUICulture.TwoLetterISOLanguageName)); }
+		get { return 0; }
 	}
 }

@@ -6,7 +6,6 @@ using UnityEngine;
 public interface IMoviePlayback
 {
 	bool IsPlaying { get; }
-	AudioSource MovieAudioSource { get; set; }
 	void PlayMovie(string movieName, bool canSkip = true, MovieFinishedEventHandler onFinished = null);
 	void Stop(bool sendSignal = true);
 }

@@ -11,13 +11,8 @@ namespace Soomla.Store
 
     public class PurchaseWithMarket : PurchaseType
     {
-        public readonly string ProductId;
-        public readonly double Price;
-
         public PurchaseWithMarket(string productId, double price)
         {
-            ProductId = productId;
-            Price = price;
         }
     }
 
@@ -25,12 +20,10 @@ namespace Soomla.Store
     {
         public string ID;
         public string Name;
-        public string Description;
     }
 
     public abstract class PurchasableVirtualItem : VirtualItem
     {
-        public PurchaseType PurchaseType;
     }
 
     public abstract class VirtualGood : PurchasableVirtualItem
@@ -45,9 +38,7 @@ namespace Soomla.Store
         public LifetimeVG(string name, string description, string itemId, PurchaseType purchaseType)
         {
             Name = name;
-            Description = description;
             ID = itemId;
-            PurchaseType = purchaseType;
         }
     }
 
@@ -69,23 +60,14 @@ namespace Soomla.Store
 
     public class VirtualCategory
     {
-        public readonly string Name;
-        public readonly List<string> GoodItemIds;
-
         public VirtualCategory(string name, List<string> goodItemIds)
         {
-            Name = name;
-            GoodItemIds = goodItemIds;
         }
     }
 
     public interface IStoreAssets
     {
-        int GetVersion();
-        VirtualCurrency[] GetCurrencies();
         VirtualGood[] GetGoods();
-        VirtualCurrencyPack[] GetCurrencyPacks();
-        VirtualCategory[] GetCategories();
     }
 
     public class VirtualItemNotFoundException : Exception

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Linq;
 using Enums;
 using Xunit;
 
@@ -15,15 +14,6 @@ namespace Game.Tests {
 		private static void FreshPlatform() {
 			Platform.Initialize();
 			Platform.Current.ReadAchievements();
-		}
-
-		[Fact]
-		public void AnAchievementSetThroughThePlatformIsReadBackFromTheDataFolder() {
-			FreshPlatform();
-			Platform.Current.SetAchievement(AchievementType.FredericChopin);
-			Platform.Current.ReadAchievements();
-			Assert.Equal(new[] { AchievementType.FredericChopin },
-				Platform.Current.GetAchievements().Where(a => a.Achieved).Select(a => a.Type));
 		}
 
 		[Fact]

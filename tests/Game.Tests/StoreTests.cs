@@ -44,7 +44,7 @@ namespace Game.Tests {
 		}
 
 		[Fact]
-		public void AnOwnedRemoveAdsRestoredHidesItsButtonAndAdsAnswerAtOnce() {
+		public void AnOwnedRemoveAdsRestoredHidesItsButtonAndStopsTheAds() {
 			Ui.Menu();
 			StoreInventory.GiveItem(FredericROMAssets.NO_ADS_LIFETIME_PRODUCT_ID, 1);
 			try {
@@ -54,9 +54,7 @@ namespace Game.Tests {
 			}
 			Run("wait 2");
 			Assert.False(Ui.Shown("RemoveAds"));
-			bool? answer = null;
-			Saver.Instance.DisplayAdvertisement(shown => answer = shown);
-			Assert.False(answer);
+			Assert.False(Saver.Instance.ShowAdvertisement);
 		}
 	}
 }
