@@ -1,7 +1,6 @@
 // Part of the stand-in for the Unity engine (Unity 4 API) used to build and run the game's scripts on .NET.
 // Clips have no curves here: only time, wrapping and animation events really happen.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -95,7 +94,6 @@ namespace UnityEngine {
 		}
 
 		public AnimationClip clip { get { return m_clip; } }
-		public string name { get { return m_name; } }
 		public float length { get { return m_clip.length; } }
 
 		public float time {
@@ -231,7 +229,7 @@ namespace UnityEngine {
 		}
 	}
 
-	public sealed class Animation : Behaviour, IEnumerable {
+	public sealed class Animation : Behaviour {
 		List<AnimationState> states = new List<AnimationState>();
 		AnimationClip m_clip;
 		bool m_playAutomatically = true;
@@ -360,10 +358,6 @@ namespace UnityEngine {
 
 		/// There are no curves to apply; kept for the scripts that call it.
 		public void Sample() {
-		}
-
-		public IEnumerator GetEnumerator() {
-			return new List<AnimationState>(states).GetEnumerator();
 		}
 
 		internal override void EngineStart() {

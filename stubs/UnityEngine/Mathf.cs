@@ -6,7 +6,6 @@ namespace UnityEngine {
 		public const float Deg2Rad = (float)(Math.PI / 180.0);
 
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static float Floor(float f) { return (float)Math.Floor(f); }
 		public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
 
 		public static float Clamp(float value, float min, float max) {

@@ -84,10 +84,6 @@ namespace UnityEngine {
 			return instanceId;
 		}
 
-		public override string ToString() {
-			return name + " (" + GetType().FullName + ")";
-		}
-
 		static bool CompareObjects(Object a, Object b) {
 			bool aNull = (object)a == null || a.destroyed;
 			bool bNull = (object)b == null || b.destroyed;

@@ -10,7 +10,7 @@ namespace UnityEngine {
 	public sealed class PlayerPrefs {
 		const string FileName = "PlayerPrefs.json";
 
-		// Values are int, float or string, as in Unity.
+		// Values are int or string (nothing sets a float).
 		static Dictionary<string, object> values = new Dictionary<string, object>();
 
 		public static void SetInt(string key, int value) {
@@ -61,10 +61,6 @@ namespace UnityEngine {
 							w.WriteString("type", "int");
 							w.WriteNumber("value", (int)pair.Value);
 						}
-						else if (pair.Value is float) {
-							w.WriteString("type", "float");
-							w.WriteNumber("value", (float)pair.Value);
-						}
 						else {
 							w.WriteString("type", "string");
 							w.WriteString("value", (string)pair.Value);
@@ -86,30 +82,12 @@ namespace UnityEngine {
 				using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(path))) {
 					foreach (JsonProperty p in doc.RootElement.EnumerateObject()) {
 						JsonElement e = p.Value;
-						if (e.ValueKind == JsonValueKind.Object) {
-							string type = e.TryGetProperty("type", out JsonElement t) ? t.GetString() : "string";
-							JsonElement v = e.GetProperty("value");
-							if (type == "int") {
-								values[p.Name] = v.GetInt32();
-							}
-							else if (type == "float") {
-								values[p.Name] = v.GetSingle();
-							}
-							else {
-								values[p.Name] = v.GetString();
-							}
+						JsonElement v = e.GetProperty("value");
+						if (e.GetProperty("type").GetString() == "int") {
+							values[p.Name] = v.GetInt32();
 						}
-						else if (e.ValueKind == JsonValueKind.String) {
-							values[p.Name] = e.GetString();
-						}
-						else if (e.ValueKind == JsonValueKind.Number) {
-							int i;
-							if (e.TryGetInt32(out i)) {
-								values[p.Name] = i;
-							}
-							else {
-								values[p.Name] = e.GetSingle();
-							}
+						else {
+							values[p.Name] = v.GetString();
 						}
 					}
 				}

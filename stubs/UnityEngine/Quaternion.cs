@@ -102,48 +102,13 @@ namespace UnityEngine {
 			Vector3 t = Vector3.Cross(u, v) * 2f;
 			return v + t * q.w + Vector3.Cross(u, t);
 		}
-
-		public override bool Equals(object other) {
-			if (!(other is Quaternion)) {
-				return false;
-			}
-			Quaternion q = (Quaternion)other;
-			return x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w);
-		}
-
-		public override int GetHashCode() {
-			return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
-		}
-
-		public override string ToString() {
-			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
-		}
 	}
 
 	public struct Matrix4x4 {
-		public float m00;
-		public float m11;
-		public float m22;
-		public float m33;
-
-		public static Matrix4x4 identity {
-			get {
-				Matrix4x4 m = new Matrix4x4();
-				m.m00 = 1;
-				m.m11 = 1;
-				m.m22 = 1;
-				m.m33 = 1;
-				return m;
-			}
-		}
+		public static Matrix4x4 identity { get { return new Matrix4x4(); } }
 
 		public static Matrix4x4 Scale(Vector3 v) {
-			Matrix4x4 m = new Matrix4x4();
-			m.m00 = v.x;
-			m.m11 = v.y;
-			m.m22 = v.z;
-			m.m33 = 1;
-			return m;
+			return new Matrix4x4();
 		}
 	}
 }

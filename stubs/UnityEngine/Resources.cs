@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.Json.Serialization;
@@ -28,27 +27,7 @@ namespace UnityEngine {
 	}
 
 	public class TextAsset : Object {
-		string m_text;
-		byte[] m_bytes;
-
-		internal TextAsset(byte[] bytes) {
-			m_bytes = bytes ?? new byte[0];
-		}
-
-		public string text {
-			get {
-				if (m_text == null) {
-					m_text = Encoding.UTF8.GetString(m_bytes);
-					if (m_text.Length > 0 && m_text[0] == '\uFEFF') {
-						m_text = m_text.Substring(1);
-					}
-				}
-				return m_text;
-			}
-		}
-
-		public override string ToString() {
-			return text;
+		internal TextAsset() {
 		}
 	}
 
@@ -179,7 +158,7 @@ namespace UnityEngine {
 			if (file == null) {
 				return null;
 			}
-			TextAsset asset = new TextAsset(File.ReadAllBytes(file));
+			TextAsset asset = new TextAsset();
 			asset.name = AssetName(path);
 			return asset;
 		}

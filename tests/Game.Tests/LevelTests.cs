@@ -53,7 +53,7 @@ namespace Game.Tests {
 						SlideNote slide = note as SlideNote;
 						released.Add(Describe(note.GetType().Name, path, longNote != null ? longNote.trail.time : 0f,
 							slide != null ? (slide.arrowAnimation.IsPlaying("ArrowLeft") ? NoteSlideDirection.Left : NoteSlideDirection.Right) : (NoteSlideDirection?)null,
-							Mathf.Floor((Music.time + NoteEmitter.NoteDelay) * 20f + 0.001f) / 20f));
+							System.MathF.Floor((Music.time + NoteEmitter.NoteDelay) * 20f + 0.001f) / 20f));
 					}
 				}
 			}

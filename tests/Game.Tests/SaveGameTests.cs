@@ -78,7 +78,7 @@ namespace Game.Tests {
 		/// </summary>
 		private static Dictionary<string, string> Flying() {
 			return UnityEngine.Object.FindObjectsOfType(typeof(Note)).Cast<Note>().Where(note => note.InUse).ToDictionary(note => note.name,
-				note => string.Join(" ", note.parentAnimation.Cast<AnimationState>().Where(state => state.enabled).Select(state => state.name + " " + state.time)));
+				note => string.Join(" ", new[] { "BonusMove", "0", "1", "2", "3", "4", "5", "6" }.Where(clip => note.parentAnimation.IsPlaying(clip)).Select(clip => clip + " " + note.parentAnimation[clip].time)));
 		}
 	}
 }
