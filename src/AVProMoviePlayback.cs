@@ -52,6 +52,7 @@ public class AVProMoviePlayback : MonoBehaviour, IMoviePlayback
 
     public void Stop(bool sendSignal = true)
     {
+        isMovieLoaded = false;
         Saver.Instance.AutoHideInterval = saveAutoHideInterval;
 		DoneCameras();
 		

@@ -25,8 +25,9 @@ public class AdvertisementManager : MonoBehaviour
         interstitialCallback = callback;
         string adUnitId = "AD_UNIT_ID_PLACEHOLDER";
 
-        // Each call builds a new ad object and wires every handler before LoadAd, so no event is
-        // missed.
+        // Each call releases the previous ad object, builds a new one and wires every handler
+        // before LoadAd, so no event is missed.
+        DestroyInterstitial();
         interstitial = new InterstitialAd(adUnitId);
         interstitial.AdLoaded += HandleInterstitialLoaded;
         interstitial.AdFailedToLoad += HandleInterstitialFailedToLoad;
@@ -88,7 +89,7 @@ public class AdvertisementManager : MonoBehaviour
         System.Action<bool> callback = interstitialCallback;
         interstitialCallback = null;
         if (callback != null)
-            callback(false);
+            callback(state);
     }
 
     public void HandleInterstitialOpened(object sender, System.EventArgs args)

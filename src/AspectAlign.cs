@@ -30,7 +30,7 @@ public class AspectAlign : MonoBehaviour
             // Aspect is capped at 16:9. Vector3.Lerp clamps t, so 4:3 or narrower keeps the
             // current scale and 16:9 reaches maxScale.
             aspect = aspect > m ? m : aspect;
-            float i = (aspect - n) / (m - aspect);
+            float i = (aspect - n) / (m - n);
             Vector3 v = Vector3.Lerp(objectToAlign.localScale, maxScale, i);
             objectToAlign.localScale = v;
         }

@@ -99,6 +99,7 @@ public abstract class BaseMoviePlayback : MonoBehaviour , IMoviePlayback
             return;
         }
         OnMovieStopped();
+        Saver.Instance.AutoHideInterval = saveAutoHideInterval;
         movieRenderer.material.mainTexture = null;
         usedCamera.backgroundColor = cameraColor;
         DoneCameras();
@@ -207,9 +208,6 @@ public abstract class BaseMoviePlayback : MonoBehaviour , IMoviePlayback
         cameraColor = usedCamera.backgroundColor;
         usedCamera.backgroundColor = Color.black;
 
-
-        Saver.Instance.AutoHideInterval = saveAutoHideInterval;
-
         return;
 
     }
@@ -219,6 +217,7 @@ public abstract class BaseMoviePlayback : MonoBehaviour , IMoviePlayback
     /// </summary>
     public virtual void PostPlayback()
     {
+        Saver.Instance.AutoHideInterval = saveAutoHideInterval;
         usedCamera.cullingMask = saveCullingMask;
 		usedCamera.backgroundColor = cameraColor;
             

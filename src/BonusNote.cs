@@ -16,7 +16,7 @@ public class BonusNote : Note
     private int score;
     private readonly string bonusMove = "BonusMove";
     private static Vector3 parentOrginLRotation = Vector3.zero;
-    private static Vector3 noteOrginLScale = Vector3.zero;
+    private static Vector3 noteOrginLScale = Vector3.one;
     private static Vector3 noteOrginLPosition = Vector3.zero;
     public BroadcastCollider noteBrodcastCollider;
     public BoxCollider boxCollider;
@@ -135,6 +135,7 @@ public class BonusNote : Note
         emitter.emit = false;
 
         boxCollider.enabled = false;
+        noteBrodcastCollider.Input -= Catch;
         noteTransform.localScale = noteOrginLScale;
 
         noteTransform.localPosition = noteOrginLPosition;

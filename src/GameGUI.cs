@@ -180,6 +180,10 @@ public class GameGUI : MonoBehaviour, ISaveGameSupport {
         writer.Write(multiplierLerpSpeed);
         //Pause and  Resume
         writer.Write(totalScoreSpriteText.Text);
+        //for Statistics
+        writer.Write(releasedNoteAmount);
+        writer.Write(caughtNoteAmount);
+        writer.Write(bonusAmount);
 
     }
 
@@ -215,6 +219,10 @@ public class GameGUI : MonoBehaviour, ISaveGameSupport {
 
         //Pause and  Resume
         totalScoreSpriteText.Text = reader.ReadString();
+        //for Statistics
+        releasedNoteAmount = reader.ReadInt32();
+        caughtNoteAmount = reader.ReadInt32();
+        bonusAmount = reader.ReadInt32();
 
         // Saved values only restore the fields; the bars and pointer are snapped straight to them
         // here because LateUpdate would otherwise lerp from the scene defaults.
@@ -222,6 +230,9 @@ public class GameGUI : MonoBehaviour, ISaveGameSupport {
         // multiplierValue must be 1..5 after loading or this lookup throws KeyNotFoundException.
         multiplierOrangeBar.progressBar[2] = multiplierProgressDict[multiplierValue];
         multiplierOrangeBar.ProgressBar(Sprite.ProgressDirection.Top, multiplierOrangeBar.progressBar[2]);
+        for (int i = 0; i < multiplierXOnArray.Length; i++) {
+            multiplierXOnArray[i].enabled = i < multiplierValue - 1;
+        }
         advantageGreenBar.progressBar[1] = advantagePercent;
         advantageGreenBar.ProgressBar(Sprite.ProgressDirection.Right, advantageGreenBar.progressBar[1]);
         advantagePointer.localPosition = advantagePointerLPosition;
@@ -1335,12 +1346,14 @@ public class GameGUI : MonoBehaviour, ISaveGameSupport {
     }
 
     /// <summary>
-    /// Passing true releases the special. The timeout passes false and only hides the prompt.
+    /// Passing true releases the special and stops the prompt's sequence. The timeout passes false
+    /// and only hides the prompt.
     /// </summary>
     private void HideEvent(int id, object releaseSpecial) {
         specialEventGenerated = false;
         specialsEvents[0].localScale = new Vector3(0f, 0f, 1f);
         if ((bool)releaseSpecial) {
+            Animate.Instance.StopKeyFrame(specialEventSeqKeyFrame);
             switch (Saver.Instance.peer) {
                 case Peer.None:
                     HideEventOnePlayer();

@@ -448,10 +448,10 @@ public class GameMainMenu : MonoBehaviour
                             stageCount = 1;
                             if (DebuggerLog.GlobalLog) Debug.Log("START " + totalStage);
                         }
-                        else if (stageCount == 1 && Input.touches[moving].phase == TouchPhase.Canceled)
+                        else if (stageCount == 1 && Input.touches[moving].phase == TouchPhase.Ended)
                         {
                             // The hold must be strictly longer than 1s and shorter than 1.5s, e.g.
-                            // began at 10.0, cancelled at 11.2 passes, but 10.9 or 11.6 resets the
+                            // began at 10.0, lifted at 11.2 passes, but 10.9 or 11.6 resets the
                             // whole sequence.
                             if (Time.time - stageTime > 1f && Time.time - stageTime < 1.5f)
                             {

@@ -72,6 +72,13 @@ public class JarryFigure : MonoBehaviour, IFigure {
 		Piano.KeyPressedIncorrectly += ChopinMissedNote;
 	}
 
+	// Static events outlive the figure, so its handlers go with it.
+	private void OnDestroy() {
+		Note.PerfectZoneReached -= NoteCaught;
+		ScoreEmitter.BonusScore -= ChopinBonusScore;
+		Piano.KeyPressedIncorrectly -= ChopinMissedNote;
+	}
+
 	private void NoteCaught()
 	{
 		// 0 tries the left hand first, 1 the right first, 2 the left first but forces both hands

@@ -295,7 +295,7 @@ public class Localization
 		new Language(LanguageID.Italian, "Italian", "_IT", "it-IT","ddd, MMM d, HH:mm", false),
 		new Language(LanguageID.Russian, "Russian", "_RU", "ru-RU","ddd, MMM d, HH:mm", false),
 		new Language(LanguageID.Polish, "Polski", "_PL", "pl-Pl","ddd, MMM d yyyy, HH:mm", false),
-		new Language(LanguageID.Japanise, "Japanise", "_JP", "jp-JP","ddd, MMM d, HH:mm", false)
+		new Language(LanguageID.Japanise, "Japanise", "_JP", "ja-JP","ddd, MMM d, HH:mm", false)
 };
 
 

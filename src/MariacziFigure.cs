@@ -73,6 +73,13 @@ public class MariacziFigure : MonoBehaviour, IFigure {
 		ScoreEmitter.BonusScore += ChopinBonusScore;
 	}
 
+	// Static events outlive the figure, so its handlers go with it.
+	private void OnDestroy()
+	{
+		Note.ExcellentZoneReached -= NoteCaught;
+		ScoreEmitter.BonusScore -= ChopinBonusScore;
+	}
+
 	private void NoteCaught()
 	{
 		// The head changes only when it is idle, while the guitar is always forced to a new move.

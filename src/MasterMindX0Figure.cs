@@ -75,6 +75,14 @@ public class MasterMindX0Figure : MonoBehaviour, IFigure
 		Piano.KeyPressedIncorrectly += ChopinMissedNote;
 	}
 
+	// Static events outlive the figure, so its handlers go with it.
+	private void OnDestroy()
+	{
+		Note.PerfectZoneReached -= NoteCaught;
+		ScoreEmitter.BonusScore -= ChopinBonusScore;
+		Piano.KeyPressedIncorrectly -= ChopinMissedNote;
+	}
+
 	private void NoteCaught()
 	{
 		PlayLeftArmRandomAnimation();

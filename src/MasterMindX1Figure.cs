@@ -70,6 +70,12 @@ public class MasterMindX1Figure : MonoBehaviour, IFigure {
         }
     }
 
+    // Static events outlive the figure, so its handlers go with it.
+    private void OnDestroy() {
+        Note.PerfectZoneReached -= new Note.PerfectZoneReachedEventHandler(NoteCaught);
+        ScoreEmitter.BonusScore -= new ScoreEmitter.BonusScoreEventHandler(ChopinBonusScore);
+    }
+
 	private void NoteCaught() {
 		PlayRightArmRandomAnimation();
 		PlayHeadRandomAnimation();

@@ -63,6 +63,12 @@ public class NeNFigure : MonoBehaviour, IFigure {
         }
     }
 
+    // Static events outlive the figure, so its handlers go with it.
+    private void OnDestroy() {
+        Note.PerfectZoneReached -= new Note.PerfectZoneReachedEventHandler(NoteCaught);
+        ScoreEmitter.BonusScore -= new ScoreEmitter.BonusScoreEventHandler(ChopinBonusScore);
+    }
+
 	private void NoteCaught() {
 		PlayLeftArmRandomAnimation();
 		PlayHeadRandomAnimation();

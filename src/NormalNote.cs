@@ -26,7 +26,7 @@ public class NormalNote : Note {
 		
 		switch (noteState) {
 		case NoteState.Catch:
-			cleanTime = reader.ReadSingle();
+			cleanTime = Time.time - reader.ReadSingle();
 			
 			// The state must be playing before its time is set. A finished clip is put on its last
 			// frame, and Sample applies the pose at once.
@@ -40,9 +40,10 @@ public class NormalNote : Note {
 			}
 			noteAnimation.Sample();
 			
-			// Drop is never scheduled sooner than 0.1 s after loading.
-			if(cleanTime < 0.1f) cleanTime = 0.1f;
-			Invoke(cleanObjectMethodName, cleanTime);
+			// Drop waits out the rest of the clip, and never less than 0.1 s after loading.
+			float cleanDelay = noteAnimation[scaleDown].length - (Time.time - cleanTime);
+			if(cleanDelay < 0.1f) cleanDelay = 0.1f;
+			Invoke(cleanObjectMethodName, cleanDelay);
 			break;
 		}
 	}

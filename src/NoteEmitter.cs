@@ -421,9 +421,8 @@ public class NoteEmitter : MonoBehaviour, ISaveGameSupport
 	}
 
 	/// <summary>
-	/// When every pool note is busy the method returns before RemoveAt, so the path stays queued
-	/// and the next release uses it instead. An empty pool array releases nothing but still
-	/// dequeues the path.
+	/// When every pool note is busy, or the pool array is empty, nothing is released but the path
+	/// is still dequeued, so the next release uses its own path.
 	/// </summary>
 	public void ReleaseNormalNoteNow(float delta = 0) {
 		switch (GetReleaseNoteColor(releaseNotePathList[0])) {
@@ -433,7 +432,7 @@ public class NoteEmitter : MonoBehaviour, ISaveGameSupport
 						normalBlackNotes[i].Use(releaseNotePathList[0],delta);
 						break;
 					} else if(i == normalBlackNotes.Length - 1) {
-						return;
+						break;
 					}
 				}
 				break;
@@ -443,7 +442,7 @@ public class NoteEmitter : MonoBehaviour, ISaveGameSupport
 						normalWhiteNotes[i].Use(releaseNotePathList[0],delta);
 						break;
 					} else if(i == normalWhiteNotes.Length - 1) {
-						return;
+						break;
 					}
 				}
 				break;
@@ -468,7 +467,7 @@ public class NoteEmitter : MonoBehaviour, ISaveGameSupport
 						longBlackNotes[i].Use(releaseNotePathList[0], length / 1000, delta);
 						break;
 					} else if(i == longBlackNotes.Length - 1) {
-						return;
+						break;
 					}
 				}
 				break;
@@ -478,7 +477,7 @@ public class NoteEmitter : MonoBehaviour, ISaveGameSupport
 						longWhiteNotes[i].Use(releaseNotePathList[0], length / 1000, delta);
 						break;
 					} else if(i == longWhiteNotes.Length - 1) {
-						return;
+						break;
 					}
 				}
 				break;
@@ -500,7 +499,7 @@ public class NoteEmitter : MonoBehaviour, ISaveGameSupport
 						slideBlackNote[i].Use(releaseNotePathList[0], (Enums.NoteSlideDirection)side,delta);
 						break;
 					} else if(i == slideBlackNote.Length - 1) {
-						return;
+						break;
 					}
 				}
 				break;
@@ -510,7 +509,7 @@ public class NoteEmitter : MonoBehaviour, ISaveGameSupport
 						slideWhiteNote[i].Use(releaseNotePathList[0], (Enums.NoteSlideDirection)side,delta);
 						break;
 					} else if(i == slideWhiteNote.Length - 1) {
-						return;
+						break;
 					}
 				}
 				break;

@@ -55,12 +55,18 @@ public class OtakuBonusFigure : MonoBehaviour, IFigure
 	}
 
 	private void ConnectEvents() {
-		// No reactions are wired in two-player sessions. Handlers are never removed here.
+		// No reactions are wired in two-player sessions.
 		if (Saver.Instance.peer != Enums.Peer.None) return;
 
 		Note.ExcellentZoneReached += NoteCaught;
 
 		ScoreEmitter.BonusScore += ChopinBonusScore;
+	}
+
+	// Static events outlive the figure, so its handlers go with it.
+	private void OnDestroy() {
+		Note.ExcellentZoneReached -= NoteCaught;
+		ScoreEmitter.BonusScore -= ChopinBonusScore;
 	}
 
 	private void NoteCaught() {

@@ -62,6 +62,12 @@ public class OtakuFigure : MonoBehaviour, IFigure
 		ScoreEmitter.BonusScore += ChopinBonusScore;
 	}
 
+	// Static events outlive the figure, so its handlers go with it.
+	private void OnDestroy() {
+		Note.PerfectZoneReached -= NoteCaught;
+		ScoreEmitter.BonusScore -= ChopinBonusScore;
+	}
+
 	private void NoteCaught() {
 		PlayRightArmRandomAnimation();
 		PlayHeadRandomAnimation();

@@ -28,6 +28,11 @@ public class ScoreEmitter : MonoBehaviour, ISaveGameSupport
     public readonly int                             oneKeyValue;  
     public readonly Dictionary<Enums.ScoreZone, int> scoreZonePointsDict;
     private List<Enums.ScoreZone>                   queueScoreZone;
+    /// <summary>
+    /// A streak bonus on its way to the total, and the time it gets there.
+    /// </summary>
+    private int                                     queueScoreZonePending;
+    private float                                   queueScoreZonePendingTime;
     #endregion
 
     #region Delegates
@@ -82,7 +87,8 @@ public class ScoreEmitter : MonoBehaviour, ISaveGameSupport
     public void Write(GameBinaryWriter writer)
     {
         // Layout: count, then per entry the note ID, the label's index in singleScores and the
-        // label's own data; Read must follow the same order.
+        // label's own data; then per label a flag, with the data of a label its note has already
+        // let go; then the streak bonus still on its way. Read must follow the same order.
         writer.Write(noteSingleScoreDict.Count);
         foreach (KeyValuePair<Note, SingleScore> pair in noteSingleScoreDict)
         {
@@ -90,6 +96,15 @@ public class ScoreEmitter : MonoBehaviour, ISaveGameSupport
             writer.Write(System.Array.IndexOf(singleScores, pair.Value));
             pair.Value.Write(writer);
         }
+        foreach (SingleScore singleScore in singleScores)
+        {
+            bool released = singleScore.InUse && !noteSingleScoreDict.ContainsValue(singleScore);
+            writer.Write(released);
+            if (released)
+                singleScore.Write(writer);
+        }
+        writer.Write(queueScoreZonePending);
+        writer.Write(queueScoreZonePendingTime - Time.time);
     }
 
     public void Read(GameBinaryReader reader)
@@ -105,6 +120,15 @@ public class ScoreEmitter : MonoBehaviour, ISaveGameSupport
             noteSingleScoreDict.Add(note, singleScore);
             singleScore.Read(reader);
         }
+        foreach (SingleScore singleScore in singleScores)
+        {
+            if (reader.ReadBoolean())
+                singleScore.Read(reader);
+        }
+        int pending = reader.ReadInt32();
+        float pendingTime = reader.ReadSingle();
+        if (pending > 0)
+            StartCoroutine(QueueScoreZoneCoroutine(pendingTime, pending));
     }
 
     public void InitializeAfterLoad()
@@ -307,7 +331,10 @@ public class ScoreEmitter : MonoBehaviour, ISaveGameSupport
 
     private IEnumerator QueueScoreZoneCoroutine(float waitTime, int score)
     {
+        queueScoreZonePending = score;
+        queueScoreZonePendingTime = Time.time + waitTime;
         yield return new WaitForSeconds(waitTime);
+        queueScoreZonePending = 0;
         IncreaseTotalScore(score);
     }
     private void ResetQueueScoreZone()

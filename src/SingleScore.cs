@@ -102,7 +102,7 @@ public class SingleScore : MonoBehaviour, ISaveGameSupport
                 }
                 if (state == ScoreState.ScaleDown)
                 {
-                    PlayScaleUpAnimation();
+                    PlayScaleDownAnimation();
                 }
                 break;
             case ScoreState.ScaleDownAnim:

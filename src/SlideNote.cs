@@ -61,16 +61,16 @@ public class SlideNote : Note
 
             case NoteState.Catch:
 
-                // This stores the seconds since the catch, and Read then uses that elapsed value
-                // as the delay before release.
+                // This stores the seconds since the catch; Read waits out the rest of the release
+                // time.
                 writer.Write(Time.time - catchTime);
 
                 break;
 
             case NoteState.Drop:
 
-                // This stores seconds elapsed since the drop began, and Read uses that value as
-                // the delay before cleanup.
+                // This stores seconds elapsed since the drop began; Read waits out the rest of
+                // the shrink clip before cleanup.
                 writer.Write(Time.time - cleanTime);
 
                 writer.Write(noteAnimation[scaleDown].enabled);
@@ -124,28 +124,30 @@ public class SlideNote : Note
             case NoteState.Catch:
                 arrowAnimation.Stop();
                 ConnectPianoKeysDelegates();
-                UpdateArrowPosition(Note.pianoInstance.keys[path].brodcastCollider);
+                UpdateArrowPosition(Note.pianoInstance.keys[arrowCurrentPath].brodcastCollider);
 
-                catchTime = reader.ReadSingle();
-                // The delay is clamped to at least 0.1 s, so a saved value of 0 or a negative one
-                // still gives a short wait, never an instant release.
-                if(catchTime < 0.1f)
+                catchTime = Time.time - reader.ReadSingle();
+                float releaseDelay = invokeReleaseTime - (Time.time - catchTime);
+                // The delay is clamped to at least 0.1 s, so a release time already used up still
+                // gives a short wait, never an instant release.
+                if(releaseDelay < 0.1f)
                 {
-                    catchTime = 0.1f;
+                    releaseDelay = 0.1f;
                 }
 
                 // Restoring a catch means redoing the work Catch does: hooking the key delegates,
                 // restarting the follow coroutine and rescheduling the release.
                 StartCoroutine(arrowPositionCoroutineName);
-                Invoke(invokeRealeaseMethodName, catchTime);
+                Invoke(invokeRealeaseMethodName, releaseDelay);
                 break;
 
             case NoteState.Drop:
 
-                cleanTime = reader.ReadSingle();
-                if (cleanTime < 0.1f)
+                cleanTime = Time.time - reader.ReadSingle();
+                float cleanDelay = noteAnimation[scaleDown].length - (Time.time - cleanTime);
+                if (cleanDelay < 0.1f)
                 {
-                    cleanTime = 0.1f;
+                    cleanDelay = 0.1f;
                 }
 
                 // After a drop the note must stop reacting to keys, so the delegates are removed
@@ -158,7 +160,7 @@ public class SlideNote : Note
                     noteAnimation[scaleDown].time = reader.ReadSingle();
                     noteAnimation.Sample();
                 }
-                Invoke(cleanObjectMethodName, cleanTime);
+                Invoke(cleanObjectMethodName, cleanDelay);
                 break;
         }
     }

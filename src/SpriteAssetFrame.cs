@@ -70,9 +70,9 @@ public partial class SpriteAssetFrame
 			xFrom = textureRect.xMin;
 			// A rotated frame is stored turned in the atlas, so its width and height swap and the
 			// corners are listed one step rotated.
-			yFrom = textureWidth - textureRect.yMin;
+			yFrom = textureHeight - textureRect.yMin;
 			xTo = textureRect.xMin+textureRect.height;
-			yTo = textureWidth - (textureRect.yMin + textureRect.width);
+			yTo = textureHeight - (textureRect.yMin + textureRect.width);
 		}
 		
 		if (!rotated)

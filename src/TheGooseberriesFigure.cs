@@ -96,6 +96,13 @@ public class TheGooseberriesFigure : MonoBehaviour, IFigure
 		Note.PerfectZoneReached += NoteCaught;
 		ScoreEmitter.BonusScore += ChopinBonusScore;
 	}
+
+	// Static events outlive the figure, so its handlers go with it.
+	private void OnDestroy()
+	{
+		Note.PerfectZoneReached -= NoteCaught;
+		ScoreEmitter.BonusScore -= ChopinBonusScore;
+	}
 	
 	private void NoteCaught ()
 	{ 

@@ -112,6 +112,13 @@ public class VasilyFigure : MonoBehaviour, IFigure
 		Note.PerfectZoneReached += NoteCaught;
 		ScoreEmitter.BonusScore += ChopinBonusScore;
 	}
+
+	// Static events outlive the figure, so its handlers go with it.
+	private void OnDestroy()
+	{
+		Note.PerfectZoneReached -= NoteCaught;
+		ScoreEmitter.BonusScore -= ChopinBonusScore;
+	}
 	
 	private void NoteCaught ()
 	{ 
@@ -129,9 +136,8 @@ public class VasilyFigure : MonoBehaviour, IFigure
 
 	private void PlayArmRandomAnimation()
 	{
-		// Unlike the other figures this bound includes the last index, so Disapproval can also be
-		// picked here.
-		randomArmAnimation = Random.Range(1, rightArmAnimationName.Length);
+		// The upper bound is exclusive, so Disapproval, the last entry, is kept for the bonus.
+		randomArmAnimation = Random.Range(1, rightArmAnimationName.Length-1);
 		rightArmAnimation.CrossFade(rightArmAnimationName[randomArmAnimation], 0.1f);
 		
 		randomArmAnimation = Random.Range(1, leftArmAnimationName.Length);

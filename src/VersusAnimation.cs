@@ -113,7 +113,7 @@ public class VersusAnimation : MonoBehaviour
 			new ScaleToLocalX(8, songTitle, 1, songTitleAnimationTime, Ease.EaseOutBounce),
 			new InvokeDelagate(9, PlayFightAnnouncement, null),
 
-			new DelayKeyframe(10, announcement.length),
+			new DelayKeyframe(10, announcement != null ? announcement.length : 0),
 			
 			new InvokeDelagate(11, LoadStage, null)
 			);

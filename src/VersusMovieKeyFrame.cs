@@ -42,7 +42,8 @@ public class VersusMovieKeyFrame : IAnimateKeyFrame
                 Saver.Instance.dontPlayIntro = false;				
 		}
 
-		if(string.IsNullOrEmpty(qureyMovieName) == false)
+		// A platform without movie playback skips the movie.
+		if(string.IsNullOrEmpty(qureyMovieName) == false && Saver.Instance.MoviePlayback != null)
 		{
 			// Set before PlayMovie so a finish callback raised during the call is not overwritten.
 			isPlaying = true;
@@ -58,7 +59,8 @@ public class VersusMovieKeyFrame : IAnimateKeyFrame
     public void Stop()
     {
         // Stop clears isPlaying itself, so the step also ends if the finish callback never comes.
-        Saver.Instance.MoviePlayback.Stop(true);
+        if (Saver.Instance.MoviePlayback != null)
+            Saver.Instance.MoviePlayback.Stop(true);
         isPlaying = false;
     }
 

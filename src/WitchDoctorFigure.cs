@@ -55,8 +55,7 @@ public class WitchDoctorFigure : MonoBehaviour, IFigure {
 	{
 		if (initialized) return;
 		
-		// This checks MariacziFigure.Instance, not this class's own instance.
-		if (MariacziFigure.Instance != null) return;
+		if (Instance != null) return;
 		
 		instance = this;
 		
@@ -95,6 +94,13 @@ public class WitchDoctorFigure : MonoBehaviour, IFigure {
 		// PerfectZoneReached.
 		Note.ExcellentZoneReached += NoteCaught;
 		ScoreEmitter.BonusScore += ChopinBonusScore;
+	}
+
+	// Static events outlive the figure, so its handlers go with it.
+	private void OnDestroy()
+	{
+		Note.ExcellentZoneReached -= NoteCaught;
+		ScoreEmitter.BonusScore -= ChopinBonusScore;
 	}
 	
 	private void NoteCaught ()

@@ -166,6 +166,14 @@ namespace Game.Tests {
 		}
 
 		[Fact]
+		public void ThePromptAnsweredByTheBotAsItOpensStaysHidden() {
+			Scenes.Bot = true;
+			Load(3);
+			At(16f);
+			Assert.Equal(0f, Scale("SpecialPopup").x);
+		}
+
+		[Fact]
 		public void BehindTheOpponentAttacksWithoutAPrompt() {
 			Load(3);
 			At(16f);
@@ -189,6 +197,42 @@ namespace Game.Tests {
 			Assert.False(Find("Npc1").GetComponent<Animation>().isPlaying);
 			At(7.1f);
 			Assert.True(Find("Npc1").GetComponent<Animation>().IsPlaying("Wave"));
+		}
+
+		[Fact]
+		public void WithEveryNoteOfAColourBusyTheNextNotesStillTakeTheirOwnLanes() {
+			Load(3);
+			foreach (NormalNote note in Emitter.normalWhiteNotes)
+				note.Use(0);
+			foreach (LongNote note in Emitter.longWhiteNotes)
+				note.Use(0, 1f);
+			Emitter.ChangeReleaseNotePathNow(2);
+			Emitter.ReleaseNormalNoteNow();
+			Emitter.ChangeReleaseNotePathNow(1);
+			Emitter.ReleaseNormalNoteNow();
+			Emitter.ChangeReleaseNotePathNow(4);
+			Emitter.ReleaseLongNoteNow(1000f);
+			Emitter.ChangeReleaseNotePathNow(3);
+			Emitter.ReleaseLongNoteNow(1000f);
+			Assert.True(Emitter.normalBlackNotes[0].parentAnimation.IsPlaying("1"));
+			Assert.True(Emitter.longBlackNotes[0].parentAnimation.IsPlaying("3"));
+		}
+
+		[Theory]
+		[InlineData(3, "Jarry")]
+		[InlineData(15, "TheGooseberries")]
+		public void DestroyedFiguresLeaveTheNoteBonusAndMissEvents(int scene, string opponent) {
+			Load(scene);
+			Object.Destroy(Find("Frederic"));
+			Object.Destroy(Find(opponent));
+			Run("wait 0.1");
+			foreach (System.Type type in new[] { typeof(Note), typeof(ScoreEmitter), typeof(Piano) }) {
+				foreach (System.Reflection.FieldInfo field in type.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)) {
+					System.Delegate handlers = field.GetValue(null) as System.Delegate;
+					if (handlers != null)
+						Assert.DoesNotContain(handlers.GetInvocationList(), handler => handler.Target is IFigure);
+				}
+			}
 		}
 
 		private static string Describe(string kind, int path, float length, NoteSlideDirection? direction, float time) {

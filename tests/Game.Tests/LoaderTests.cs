@@ -11,6 +11,15 @@ namespace Game.Tests {
 		}
 
 		[Fact]
+		public void AMovieStoppedWithoutASignalNeverCallsBack() {
+			bool called = false;
+			Saver.Instance.MoviePlayback.PlayMovie("Splash", true, (name, status) => called = true);
+			Saver.Instance.MoviePlayback.Stop(false);
+			Run("wait 0.1");
+			Assert.False(called);
+		}
+
+		[Fact]
 		public void AnAdRequestIsAnsweredAndTheLoaderGoesOnToTheSceneToLoad() {
 			Saver.advertisementRequest = true;
 			Saver.Instance.sceneToLoad = 27;

@@ -34,6 +34,46 @@ namespace Game.Tests {
 			Assert.InRange(Music.time, music, music + 0.1f);
 		}
 
+		[Theory]
+		[InlineData(1, 9)]
+		[InlineData(10, 90 + 2000)]
+		public void ScoresStillOnTheirWayWhenTheLevelIsSavedReachTheTotalAfterTheLoad(int notes, int total) {
+			Load(3);
+			for (int note = 0; note < notes; note++)
+				Catch(note);
+			Run("wait 0.3", "leave");
+
+			Load(3);
+			Run("wait 0.6", "tap Resume", "wait 2");
+			Assert.Equal(total, Score);
+		}
+
+		/// <summary>
+		/// A slide note is released 0.25 s after its catch and cleaned up 0.5 s after its release:
+		/// a loaded save waits only what was left of that time, and at least 0.1 s.
+		/// </summary>
+		[Theory]
+		[InlineData(false, "0.2", 0.15f)]
+		[InlineData(true, "0.4", 0.25f)]
+		public void ASlideNoteSavedCaughtOrDroppingWaitsOnlyWhatWasLeftAfterTheLoad(bool lifted, string saveAfter, float done) {
+			Load(3);
+			At(15.5f + Perfect);
+			Run("hold w");
+			if (lifted)
+				Run("up w");
+			Run("wait " + saveAfter, "leave");
+
+			Load(3);
+			float loaded = Time.time;
+			SlideNote note = Emitter.slideBlackNote[0];
+			Assert.True(note.InUse);
+			Run("wait 0.6", "tap Resume");
+			for (int frame = 0; frame < 60 && Time.timeScale == 0f; frame++)
+				Run("wait 0.02");
+			At(loaded + done);
+			Assert.False(lifted ? note.InUse : SlideNote.Moving);
+		}
+
 		[Fact]
 		public void ASaveOfAnotherLevelIsDroppedWhenALevelStarts() {
 			Load(3);

@@ -37,6 +37,17 @@ namespace Game.Tests {
 		}
 
 		[Fact]
+		public void ABonusNoteLeftToFlyAwayComesBackWholeAndATapPaysItOnce() {
+			Load(3);
+			Emitter.ReleaseBonusNote(Vector3.zero, 500);
+			Run("wait 3.6");
+			Assert.Equal(Vector3.one, Find("Body", "BonusNote0").transform.localScale);
+			Emitter.ReleaseBonusNote(Vector3.zero, 500);
+			Run("wait 0.6", "tap Bonus0", "wait 2");
+			Assert.Equal(500, Score);
+		}
+
+		[Fact]
 		public void ALongNoteScoresEveryTenthOfASecondItIsHeld() {
 			Load(3);
 			At(10f + Perfect);

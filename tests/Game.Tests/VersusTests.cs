@@ -25,6 +25,23 @@ namespace Game.Tests {
 		}
 
 		[Fact]
+		public void WithoutAnAnnouncementTheIntroStillLoadsTheLevel() {
+			EngineHost.LoadScene(2);
+			Object.FindObjectOfType<VersusAnimation>().announcement = null;
+			EngineHost.Frame();
+			Run("wait 9");
+			Assert.NotEqual(2, Application.loadedLevel);
+		}
+
+		[Fact]
+		public void ARotatedAtlasFrameIsFlippedAgainstTheTextureHeight() {
+			SpriteAssetFrame frame = new SpriteAssetFrame("Figure", "{x: 10, y: 20, w: 30, h: 40}", "true", "false", "{x: 0, y: 0, w: 30, h: 40}", "{w: 30, h: 40}");
+			frame.RecalculateUVRect(256, 128);
+			Assert.Equal(new Vector2(50f / 256f, 108f / 128f), frame.uvRect[0]);
+			Assert.Equal(new Vector2(10f / 256f, 78f / 128f), frame.uvRect[2]);
+		}
+
+		[Fact]
 		public void AKeySkipsTheIntroOnceItIsAllowed() {
 			Load(2);
 			Run("wait 1", "key space");
