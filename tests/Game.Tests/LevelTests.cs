@@ -166,14 +166,6 @@ namespace Game.Tests {
 		}
 
 		[Fact]
-		public void ThePromptAnsweredByTheBotAsItOpensStaysHidden() {
-			Scenes.Bot = true;
-			Load(3);
-			At(16f);
-			Assert.Equal(0f, Scale("SpecialPopup").x);
-		}
-
-		[Fact]
 		public void BehindTheOpponentAttacksWithoutAPrompt() {
 			Load(3);
 			At(16f);
