@@ -26,7 +26,8 @@ public class NormalNote : Note {
 		
 		switch (noteState) {
 		case NoteState.Catch:
-			cleanTime = Time.time - reader.ReadSingle();
+			float caughtFor = reader.ReadSingle();
+			cleanTime = Time.time - caughtFor;
 			
 			// The state must be playing before its time is set. A finished clip is put on its last
 			// frame, and Sample applies the pose at once.
@@ -41,7 +42,7 @@ public class NormalNote : Note {
 			noteAnimation.Sample();
 			
 			// Drop waits out the rest of the clip, and never less than 0.1 s after loading.
-			float cleanDelay = noteAnimation[scaleDown].length - (Time.time - cleanTime);
+			float cleanDelay = noteAnimation[scaleDown].length - caughtFor;
 			if(cleanDelay < 0.1f) cleanDelay = 0.1f;
 			Invoke(cleanObjectMethodName, cleanDelay);
 			break;

@@ -126,8 +126,9 @@ public class SlideNote : Note
                 ConnectPianoKeysDelegates();
                 UpdateArrowPosition(Note.pianoInstance.keys[arrowCurrentPath].brodcastCollider);
 
-                catchTime = Time.time - reader.ReadSingle();
-                float releaseDelay = invokeReleaseTime - (Time.time - catchTime);
+                float caughtFor = reader.ReadSingle();
+                catchTime = Time.time - caughtFor;
+                float releaseDelay = invokeReleaseTime - caughtFor;
                 // The delay is clamped to at least 0.1 s, so a release time already used up still
                 // gives a short wait, never an instant release.
                 if(releaseDelay < 0.1f)
@@ -143,8 +144,9 @@ public class SlideNote : Note
 
             case NoteState.Drop:
 
-                cleanTime = Time.time - reader.ReadSingle();
-                float cleanDelay = noteAnimation[scaleDown].length - (Time.time - cleanTime);
+                float droppingFor = reader.ReadSingle();
+                cleanTime = Time.time - droppingFor;
+                float cleanDelay = noteAnimation[scaleDown].length - droppingFor;
                 if (cleanDelay < 0.1f)
                 {
                     cleanDelay = 0.1f;
